@@ -1,0 +1,11 @@
+namespace Paris.AnimationData
+{
+    public enum BloodAnimList
+    {
+        A,
+        B,
+        C,
+        D,
+        E
+    }
+}

@@ -1,0 +1,14 @@
+namespace Paris.AnimationData
+{
+    public enum BodypartsAnimList
+    {
+        BpBoneAir,
+        BpBoneGround,
+        BpBrainAir,
+        BpBrainGround,
+        BpEarAir,
+        BpEarGround,
+        BpEyeAir,
+        BpEyeGround
+    }
+}

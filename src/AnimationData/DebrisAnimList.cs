@@ -1,0 +1,36 @@
+namespace Paris.AnimationData
+{
+    public enum DebrisAnimList
+    {
+        BrickA,
+        BrickB,
+        BrickC,
+        BrickD,
+        MetalA,
+        MetalB,
+        MetalC,
+        MetalD,
+        MetalE,
+        MetalF,
+        MetalG,
+        WoodA,
+        WoodB,
+        WoodC,
+        RockblockA,
+        RockblockB,
+        RockblockC,
+        MaterialcrateDebrisA,
+        MaterialcrateDebrisB,
+        MaterialcrateDebrisC,
+        SupplycrateDebrisA,
+        SupplycrateDebrisB,
+        SupplycrateDebrisC,
+        RockA,
+        RockB,
+        RockC,
+        GlassA,
+        GlassB,
+        GlassC,
+        GlassD
+    }
+}

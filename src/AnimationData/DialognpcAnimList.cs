@@ -1,0 +1,29 @@
+namespace Paris.AnimationData
+{
+    public enum DialognpcAnimList
+    {
+        Intro1,
+        Intro2,
+        Intro3,
+        Introface,
+        Npc1end,
+        Npc1endface,
+        Npc1start,
+        Npc1startface,
+        Npc2end,
+        Npc2endface,
+        Npc2start,
+        Npc2startface,
+        Npc3end,
+        Npc3endface,
+        Npc3start,
+        Npc3startface,
+        Npc4end,
+        Npc4endface,
+        Npc4start,
+        Npc4startface,
+        Instructions1,
+        Instructions2,
+        Instructionsface
+    }
+}

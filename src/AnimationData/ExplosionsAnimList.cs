@@ -1,0 +1,11 @@
+namespace Paris.AnimationData
+{
+    public enum ExplosionsAnimList
+    {
+        ExA,
+        ExB,
+        ExBigA,
+        ExBigB,
+        BloodExplosion
+    }
+}

@@ -1,0 +1,10 @@
+namespace Paris.AnimationData
+{
+    public enum HelpOptionsAnimList
+    {
+        In,
+        Out,
+        Idle,
+        Select
+    }
+}

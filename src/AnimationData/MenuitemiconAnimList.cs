@@ -1,0 +1,11 @@
+namespace Paris.AnimationData
+{
+    public enum MenuitemiconAnimList
+    {
+        Locked,
+        New,
+        Done,
+        Primary,
+        Star
+    }
+}

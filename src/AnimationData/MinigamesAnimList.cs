@@ -1,0 +1,13 @@
+namespace Paris.AnimationData
+{
+    public enum MinigamesAnimList
+    {
+        Sequencearrow,
+        Sequencepanel,
+        Tapa,
+        Tapameterempty,
+        Tapameterfill,
+        Tapanometer,
+        Tapapanel
+    }
+}

@@ -1,0 +1,10 @@
+namespace Paris.AnimationData
+{
+    public enum PistonAnimList
+    {
+        CutterDownIdle,
+        CutterUp,
+        CutterUpIdle,
+        CutterDown
+    }
+}

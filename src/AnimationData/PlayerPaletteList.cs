@@ -1,0 +1,39 @@
+namespace Paris.AnimationData
+{
+    public enum PlayerPaletteList
+    {
+        Default,
+        Flash,
+        KingBlack,
+        KingBlue,
+        KingBronze,
+        KingBrown,
+        KingGold,
+        KingGray,
+        KingGreen,
+        KingMagenta,
+        KingPink,
+        KingRed,
+        KingRedBlue,
+        KingSilver,
+        KingViolet,
+        KingWhite,
+        KingYellow,
+        KingBlackFlash,
+        KingBlueFlash,
+        KingBronzeFlash,
+        KingBrownFlash,
+        KingGoldFlash,
+        KingGrayFlash,
+        KingGreenFlash,
+        KingKhakiFlash,
+        KingMagentaFlash,
+        KingPinkFlash,
+        KingRedBlueFlash,
+        KingRedFlash,
+        KingSilverFlash,
+        KingVioletFlash,
+        KingWhiteFlash,
+        KingYellowFlash
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Paris.AnimationData
+{
+    public enum SandraAnimList
+    {
+        Idle,
+        Action,
+        Dead
+    }
+}

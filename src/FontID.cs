@@ -1,0 +1,10 @@
+namespace Paris
+{
+    public enum FontID
+    {
+        FONTS_JAP,
+        FONTS_DEFAULT,
+
+        Count
+    }
+}

@@ -1,0 +1,28 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Paris.Engine;
+using Paris.Engine.Audio;
+using Paris.Engine.Graphics.Animations;
+using Paris.Engine.Graphics.Playfield;
+using Paris.Game.Actor.Badguys;
+using Paris.Engine.Physic;
+using Paris.Engine.Scene;
+using Paris.Engine.System;
+using Paris.Game.Controller;
+using Paris.Game.Data;
+using Paris.Game.HUD;
+using Paris.Game.Actor;
+
+
+namespace Paris.Game.Actor.Triggers
+{
+    /// <summary>Trigger that starts running a given mission.</summary>
+    public class LaunchMissionTrigger : Trigger
+    {
+        public LaunchMissionTrigger() : base()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,4 @@
+namespace Paris.Game.Data
+{
+	public enum AchievementID { Count = 0 };
+}

@@ -1,0 +1,12 @@
+namespace Paris.Game.Data
+{
+	public enum Events
+	{
+		Instruction,
+		Sandra,
+		Thug,
+		Driver,
+		Worker,
+		Count
+	}
+}

@@ -1,0 +1,9 @@
+namespace Paris.Game.Data
+{
+	public enum IAP
+	{
+		BackerKnife,
+		BackerKnifeGun,
+		Count
+	}
+}

@@ -1,0 +1,10 @@
+namespace Paris.Game.Data
+{
+	public enum Languages
+	{
+		English,
+		French,
+		Japanese,
+		Count
+	}
+}

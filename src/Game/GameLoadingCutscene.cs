@@ -1,0 +1,9 @@
+namespace Paris.Game
+{
+	public enum GameLoadingCutscene
+	{
+		None,
+		Intro,
+		Outro
+	}
+}

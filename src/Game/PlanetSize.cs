@@ -1,0 +1,13 @@
+using System.ComponentModel;
+
+namespace Paris.Game
+{
+	public enum PlanetSize
+	{
+		Small,
+		Medium,
+		Large,
+		[Browsable( false )]
+		Count
+	}
+}
