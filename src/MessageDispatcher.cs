@@ -1,7 +1,6 @@
 using Paris;
 using Paris.Engine;
 using Paris.Engine.Messaging;
-using Paris.Engine.Logic;
 
 namespace Paris {
     public class MessageDispatcher : ParisObject {

@@ -31,6 +31,10 @@ namespace Paris
                         Renderer.ForcedScale = l_iScale;
                     }
                 }
+                else if (args[i].ToLower().StartsWith("-context="))
+                {
+                    Paris.StartContext = args[i].Substring("-context=".Length);
+                }
                 else if (args[i].ToLower() == "-nosound")
                 {
                     AudioManager.Singleton.NoSound = true;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Paris.Engine;
 using Paris.Game;
-using Paris.Engine.Database;
 using Paris.Engine.Input;
 using Paris.Engine.Context;
 using Paris.Engine.Audio;
@@ -11,7 +10,6 @@ using Paris.Engine.System;
 using Paris.System;
 using Paris.System.Input;
 using Microsoft.Xna.Framework;
-using Paris.Game.Menu.PinballMenu;
 using MonoGame;
 using Microsoft.Xna.Framework.Audio;
 using Paris.System.Helper;
@@ -27,14 +25,12 @@ using Paris.Engine.System.Leaderboards;
 using Paris.Engine.System.Achievements;
 using Microsoft.Xna.Framework.Utilities;
 using NLog.Targets;
-using Paris.Engine.System.Notifications;
-using Paris.Engine.Notifications;
 using System.IO;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Paris
 {
-    public class Paris : Game
+    public class Paris : Microsoft.Xna.Framework.Game
     {
         private static NLog.Logger log = LogManager.GetCurrentClassLogger();
 
@@ -58,6 +54,8 @@ namespace Paris
         }
 
         public static bool StartWindowed = false;
+
+        public static string StartContext = "Paris.Game.Menu.LogoScreen";
 
         int inputRetry = 10;
 
@@ -192,7 +190,7 @@ namespace Paris
 
             contextManager.StartPreLoadingGlobalAssets();
 
-            contextManager.SwitchToContext("Paris.Game.Menu.LogoScreen", 0.0f, Color.Black);
+            contextManager.SwitchToContext(StartContext, 0.0f, Color.Black);
 
             InitLeaderboards();
 
@@ -531,7 +529,7 @@ namespace Paris
                 {
                     Directory.CreateDirectory(fileinfo.Directory.FullName);
                 }
-                var file = File.OpenWrite(path);
+                var file = File.Create(path);
                 JsonSerializerHelper.Serialize(config, file);
                 file.Close();
             }

@@ -9,7 +9,7 @@ using System.Collections;
 
 namespace Paris
 {
-    class ParisXnaLogger : ILogger
+    class ParisXnaLogger : Microsoft.Xna.Framework.Utilities.ILogger
     {
         global::System.Timers.Timer mTimer = new global::System.Timers.Timer();
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Paris.Engine.PlayerData;
 using Paris.Engine;
 using Paris.Game.Data;
-using Paris.Game.Items;
-using Paris.Engine.Scene.Scene2d;
 using Paris.Engine.Scene;
 using Paris.Engine.Context;
 using Paris.Engine.Input;
@@ -311,10 +308,10 @@ namespace Paris.Game
         }
 
         // Serialization
-        public void Write(System.IO.BinaryWriter i_writer)
+        public void Write(global::System.IO.BinaryWriter i_writer)
         {
         }
-        public void Read(System.IO.BinaryReader i_reader)
+        public void Read(global::System.IO.BinaryReader i_reader)
         {
         }
 

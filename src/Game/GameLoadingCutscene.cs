@@ -4,6 +4,8 @@ namespace Paris.Game
 	{
 		None,
 		Intro,
-		Outro
+		Outro,
+		HubShipDivider,
+		HubShipToPlanet
 	}
 }

@@ -1,12 +1,9 @@
 using Paris.Engine;
 using Paris.Engine.Input;
-using Paris.Engine.Logic;
 using Paris.Engine.Messaging;
 using Paris.Engine.Save;
 using Paris.Engine.System;
-using Paris.Engine.System.Input;
 using Paris.Engine.System.Localisation;
-using Paris.Engine.System.Messaging;
 using Paris.Engine.System.Achievements;
 using System;
 using System.IO;

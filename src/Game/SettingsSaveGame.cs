@@ -1,6 +1,5 @@
 using Paris.Engine;
 using Paris.Engine.Audio;
-using Paris.Engine.Debugging;
 using Paris.Engine.Graphics;
 using Paris.Engine.Save;
 using Paris.Engine.System;
@@ -8,7 +7,6 @@ using Paris.Engine.System.Achievements;
 using Paris.Engine.System.Localisation;
 using Paris.Game.Controller;
 using Paris.Game.System;
-using StorageDevice;
 using System.Collections.Generic;
 using System;
 using Microsoft.Xna.Framework.Input;

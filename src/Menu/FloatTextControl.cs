@@ -33,26 +33,26 @@ namespace Paris.Menu
 
         float scale = 1;
 
-        [System.ComponentModel.Description("Draw text with this font.")]
+        [global::System.ComponentModel.Description("Draw text with this font.")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public FontData.FontType TextFont { get { return font; } set { font = value; } }
 
 
         [Description("Affects rendering of text")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public TextCase Case { get { return textCase; } set { textCase = value; } }
 
 
         [Description("Text color.")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public Color TextColor { get { return color; } set { color = value; } }
 
         [Description("Alignement of text.")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public Renderer.Alignment TextAlignement { get { return alignment; } set { alignment = value; } }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Paris.Menu
         /// </summary>       
         [Description("Formating text.")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public LocID FormatLocID 
         { 
             get 
@@ -84,12 +84,12 @@ namespace Paris.Menu
 
         [Description("Offset of drop shadow. (0,0 to have none)")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public Vector2 DropShadowOffset { get { return dropShadow; } set { dropShadow = value; } }
         
         [Description("Offset of text. (0,0 to have none)")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public Vector2 TextOffset { get { return textOffset; } set { textOffset = value; } }
 
         public float Value { get { return floatString.Value; } set { floatString.Value = value; } }
@@ -100,7 +100,7 @@ namespace Paris.Menu
 
         [Description("Scale of text. 1 = normal scale, 2 = double size, 0.5 = half, etc")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         public float Scale { get { return scale; } set { scale = value; } }
 
         public override Rectangle GetSelectionZone()

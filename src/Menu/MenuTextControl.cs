@@ -1,7 +1,7 @@
 namespace Paris.Menu
 {
-    using System;
-    using System.ComponentModel;
+    using global::System;
+    using global::System.ComponentModel;
     using Microsoft.Xna.Framework;
     using Paris.Engine;
     using Paris.Engine.Graphics;

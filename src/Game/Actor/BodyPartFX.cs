@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Paris.AnimationData;
 using Paris.Engine.Context;
-using Paris.Engine.GameScreen;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine.Scene;
 using Paris.Game.Data;
-using Paris.IO.Serialization;
 
 namespace Paris.Game.Actor
 {

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Paris.Engine;
 using Paris.Engine.System;
 using Paris.Engine.Graphics;
-using Paris.Engine.Graphics.HUD;
 using Paris.Engine.Physic;
 using Paris.Engine.Scene;
 using Paris.Engine.Context;
@@ -17,12 +16,8 @@ using Paris.Engine.Input;
 using Paris.System.FSM;
 using Paris.Damage;
 using Paris.AnimationData;
-using Paris.Game.Actor.Helpers;
-using Paris.Game.Actor.GameBonus;
 using Paris.Game;
-using Paris.Game.Actor.AI;
 using Paris.Game.Controller;
-using Paris.Game.Scene;
 
 namespace Paris.Game.Actor
 {

@@ -1,16 +1,11 @@
 using System;
 using Paris;
-using Paris.Engine.Actors;
-using Paris.FSM;
-using Paris.Service;
-using Paris.Engine.Container;
 using Microsoft.Xna.Framework;
 using Paris.Engine.Graphics.Animations;
 using Paris.Game.Actor.Objects;
 using Paris.Game.Data;
 using Paris.Engine;
 using System.ComponentModel;
-using Paris.Game.Physics;
 using NLog;
 using Paris.System.FSM;
 using Paris.Engine.Physic;

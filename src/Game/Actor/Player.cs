@@ -10,15 +10,9 @@ using Paris.Engine.Input;
 using Paris.Engine.Physic;
 using Paris.Engine.Scene;
 using Paris.Engine.System;
-using Paris.Engine.Timing;
-using Paris.Engine.Video;
-using Paris.Game.Actor.Badguys;
 using Paris.Game.Controller;
 using Paris.Game.Data;
 using Paris.Game.HUD;
-using Paris.Game.Save;
-using Paris.Game.Scene;
-using Paris.Messaging;
 using Paris.System.FSM;
 
 namespace Paris.Game.Actor

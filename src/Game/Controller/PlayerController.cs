@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using Paris.Game.Data;
 using Paris.System;
-using Paris.Engine.System.Input;
 using Paris.Game.System;
 using Paris.System.Input;
 using Microsoft.Xna.Framework;

@@ -34,13 +34,16 @@ namespace Paris.Game.Menu.Control
 {
     public enum MenuButtons
     {
+        None = 0,
         Cancel = 1,
         Confirm = 2,
+        Accept = Confirm,
         Talk = 4,
         MenuActionX = 8,
         MenuActionY = 16,
         Back = 32,
         RS = 64,
+        Count = 7,
         All = 0x7FFFFFFF
     }
 }

@@ -1,11 +1,9 @@
 using Paris.Engine;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine.Scene;
-using Paris.Engine.Scene.Scene2d;
 
 using Microsoft.Xna.Framework;
 
-using Paris.Engine.Physics;
 using Paris.Engine.Graphics;
 using Paris.Game.Data;
 

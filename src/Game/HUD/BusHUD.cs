@@ -1,6 +1,5 @@
 using Paris.Engine;
 using Paris.Engine.Context;
-using Paris.Engine.Graphics.SpriteFont;
 using Paris.Engine.Scene.HUD;
 
 namespace Paris.Game.HUD

@@ -4,12 +4,10 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 
 using Paris;
-using Paris.Data;
 using Paris.Payload;
 using Paris.Menu;
 using Paris.Engine;
 using Paris.Engine.Scene.HUD;
-using Paris.Engine.Path;
 using Paris.Engine.Context;
 using Paris.Engine.Menu;
 using Paris.Engine.Menu.Control;
@@ -299,7 +297,7 @@ namespace Paris.Game.HUD
                             m_currentEventLine++;
                             if (m_currentEventLine >= EVENTDATA.EVENT[(int)m_currentEvent].Lines.Count)
                             {
-                                if (m_currentEvent == Events.Instructions)
+                                if (m_currentEvent == Events.Instruction)
                                 {
                                     GameInfo.Singleton.PlayedInstructions = true;
                                 }

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Paris.Data;
 using Paris.Engine;
 using Paris.Engine.Graphics.Animations;
 using System.ComponentModel;
-using Paris.Engine.Physics;
 
 namespace Paris.Game.HUD
 {

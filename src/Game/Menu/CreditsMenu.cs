@@ -260,7 +260,7 @@ namespace Paris.Game.Menu
 
         private void TickTerminal(float deltaTime)
         {
-            ControllerType controllerType = menu.Ctrl.GetControllerType();
+            ParisInputType controllerType = menu.Ctrl.GetControllerType();
 
             if (terminalStringsQueue.Count > 0)
             {

@@ -11,7 +11,6 @@ using Paris.Engine.System.Leaderboards;
 using Paris.Engine.System.Localisation;
 using Paris.Game.Data;
 using Paris.Game.Menu.Control;
-using Paris.Game.Menu.Event;
 using Paris.System.FSM;
 using Paris.System.Input;
 using Paris.Engine;

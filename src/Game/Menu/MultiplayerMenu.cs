@@ -13,7 +13,6 @@ using Paris.Engine.Menu.Control;
 using Paris.Game.Menu.Control;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Paris.Engine.Graphics.Renderables;
 using Paris.System.Input;
 using Paris.Engine.System.Leaderboards;
 using Paris.System.FSM;

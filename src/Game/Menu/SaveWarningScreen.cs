@@ -1,7 +1,6 @@
 using Paris.Engine.Context;
 using Paris.Game.Menu.Control;
 using Microsoft.Xna.Framework.Graphics;
-using Paris.Engine.Graphics.Renderables;
 using Paris.Engine.Messaging;
 using Paris.Engine;
 using Paris.Engine.Graphics;

@@ -6,13 +6,10 @@ using Paris.Damage;
 using Paris.Engine;
 using Paris.Engine.Graphics;
 using Paris.Engine.Graphics.Animations;
-using Paris.Engine.Graphics.Shape;
 using Paris.Engine.Physic;
 using Paris.Engine.Scene;
-using Paris.Engine.Timing;
 using Paris.Game.Data;
 using Paris.System.FSM;
-using Paris.Game.Scene;
 
 namespace Paris.Game.Actor.Objects
 {

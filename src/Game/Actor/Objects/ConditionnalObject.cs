@@ -1,6 +1,5 @@
 using Paris.Engine.Context;
 using Paris.Engine.Graphics.Animations;
-using Paris.Engine.Graphics.HUD;
 using Paris.Engine.Graphics.Playfield;
 using Paris.Engine.Scene;
 using Paris.Engine.System;
@@ -31,8 +30,8 @@ namespace Paris.Game.Actor.Objects
 
         #region Public Properties
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.Class)]
-        [System.ComponentModel.Category("Class")]
-        [System.ComponentModel.Description("Condition for object to be visible")]
+        [global::System.ComponentModel.Category("Class")]
+        [global::System.ComponentModel.Description("Condition for object to be visible")]
         public VisibleCondition VisibilityCondition
         {
             get

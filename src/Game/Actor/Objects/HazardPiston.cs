@@ -117,7 +117,7 @@ namespace Paris.Game.Actor.Objects
                                 }
                                 break;
                             default :
-                                throw new System.IndexOutOfRangeException();
+                                throw new global::System.IndexOutOfRangeException();
                         }
                     }
                     break;

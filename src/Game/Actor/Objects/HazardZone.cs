@@ -12,14 +12,14 @@ namespace Paris.Game.Actor.Objects
     {
         #region Public Members
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.Instance)]
-        [System.ComponentModel.Category("Instance")]
-        [System.ComponentModel.Description("Zone to inflict damage")]
+        [global::System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Description("Zone to inflict damage")]
         public Rectangle Zone { get; set; }
 
 
-        [System.ComponentModel.Category("Instance")]
+        [global::System.ComponentModel.Category("Instance")]
         [GameObjectAttributes(GameObjectAttributes.PropertyScope.Instance)]
-        [System.ComponentModel.Description("Raw Damage")]
+        [global::System.ComponentModel.Description("Raw Damage")]
         public float RawDamage { get; set; }
         #endregion
 

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Paris;
 using Paris.Damage;
-using Paris.Data;
 using Paris.Engine;
 using Paris.Engine.GameObject;
 using Paris.Engine.Graphics;
@@ -11,7 +10,6 @@ using Paris.Engine.Messaging;
 using Paris.Engine.Physic;
 using Paris.Engine.Scene;
 using Paris.Game.Data;
-using Paris.Utils;
 
 namespace Paris.Game.Actor.Objects
 {

@@ -4,7 +4,6 @@ using Paris.Damage;
 using Paris.Engine;
 using Paris.Engine.Graphics;
 using Paris.Engine.Graphics.Animations;
-using Paris.Engine.Graphics.Fonts;
 using Paris.Engine.Physic;    
 using Paris.Game.Data;
 using Paris.Engine.Messaging;

@@ -7,7 +7,6 @@ using Paris.Engine.Graphics;
 using Paris.Engine.Physic;
 using Paris.Engine.System;
 using Paris.Engine.System.Networking;
-using Paris.Framework.Graphics;
 using Paris.Game.Data;
 using Paris.System.FSM;
 

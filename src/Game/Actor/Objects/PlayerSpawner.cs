@@ -16,9 +16,7 @@ namespace Paris.Game.Actor.Objects
 	using Paris.Engine.Scene.HUD;
 	using Paris.Engine.System;
 	using Paris.Engine.System.Networking;
-	using Paris.Engine.System.Networking.HandlePackets.Packets;
 	using Paris.Engine.Types;
-	using Paris.Game.Components.Input;
 	using Paris.Game.Data;
 	using Paris.System.Input;
 

@@ -6,7 +6,6 @@ using Paris.Engine.Graphics;
 using Paris.Engine.Messaging;
 using Paris.Engine.Physic;
 using Paris.System.FSM;
-using Paris.Utils.IO;
 
 namespace Paris.Game.Actor.Objects
 {

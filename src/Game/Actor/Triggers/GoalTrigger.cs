@@ -8,7 +8,6 @@ using Paris.Engine.Scene;
 using Paris.Engine.System;
 using Paris.Game.HUD;
 using Paris.Game.Actor;
-using Paris.Engine.Timing;
 
 namespace Paris.Game.Actor.Triggers
 {

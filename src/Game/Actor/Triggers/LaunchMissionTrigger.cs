@@ -4,7 +4,6 @@ using Paris.Engine;
 using Paris.Engine.Audio;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine.Graphics.Playfield;
-using Paris.Game.Actor.Badguys;
 using Paris.Engine.Physic;
 using Paris.Engine.Scene;
 using Paris.Engine.System;

@@ -1,7 +1,4 @@
-using Paris.Data;
-using Paris.Engine.Path;
 using Paris.Engine;
-using Paris.Game.Data.Utils;
 using Paris.Engine.Context;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine.Graphics;

@@ -4,10 +4,8 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Paris.Engine;
-using Paris.Engine.System.Input;
 using Paris.Engine.Scene;
 using Paris.Engine.Save;
-using Paris.Engine.Marker;
 using Paris.Engine.Context;
 using Paris.Engine.Graphics;
 using Paris.Engine.Audio;
@@ -27,8 +25,6 @@ using Paris.Game.Menu.Control;
 using Paris.Menu;
 using Paris.System.FSM;
 using Paris.System.Input;
-using Paris.Core.Particles;
-using Paris.Engine.VFX;
 
 namespace Paris.Game.HUD.SubMenu
 {
@@ -431,7 +427,7 @@ namespace Paris.Game.HUD.SubMenu
                         if (optionsSelection.Selection == (int)PlayerOptions.Vibration)
                         {
                             bool controllerState = ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.Vibration]).Value == 1;
-                            if (player.Controller.GetControllerType() <= ControllerType.ControllerFour
+                            if (player.Controller.GetControllerType() <= ParisInputType.ControllerFour
                                 && controllerState != InputManager.Singleton.AllowRumble[(int)player.Controller.GetControllerType()])
                             {
                                 if (controllerState)

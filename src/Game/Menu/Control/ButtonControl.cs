@@ -5,7 +5,6 @@ using Paris.Engine;
 using Paris.Engine.Graphics;
 using Paris.Engine.Graphics.ButtonRender;
 using Paris.Engine.Menu.Control;
-using Paris.Engine.System.Input;
 using Paris.Engine.System.Localisation;
 using Paris.Game.Data;
 using System;

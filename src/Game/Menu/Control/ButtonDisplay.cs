@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Input;
 using Paris.Engine;
 using Paris.Engine.Graphics;
 using Paris.Engine.System.Localisation;
-using Paris.Engine.Tween;
 using Paris.Game.Data;
 using System;
 

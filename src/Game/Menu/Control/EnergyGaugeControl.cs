@@ -5,13 +5,7 @@ using Paris.Engine;
 using Paris.Engine.Context;
 using Paris.Engine.Graphics;
 using Paris.Engine.Graphics.Animations;
-using Paris.Engine.Tween;
 using Paris.Game.Data;
-using Paris.Game.Data.Loc;
-using Paris.Game.GameStates;
-using Paris.Game.Levels;
-using Paris.Game.Levels.Objects;
-using Paris.Game.Tutorial;
 
 namespace Paris.Game.Menu.Control
 {

@@ -1,6 +1,6 @@
 namespace Paris.Game.Menu.Control
 {
-    using System;
+    using global::System;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Paris.Engine;

@@ -11,7 +11,6 @@ namespace Paris.Game.Menu.Control
 {
     using Paris.Game.Data;
     using Paris.Menu;
-    using Paris.Game.Menu.View;
     public class LockStateSelectionItem : SelectionItem
     {
         protected static readonly Vector2 ITEM_ICON_OFFSET = new Vector2(12, 8);

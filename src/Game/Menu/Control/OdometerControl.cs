@@ -1,6 +1,6 @@
 namespace Paris.Game.Menu.Control
 {
-    using System.ComponentModel;
+    using global::System.ComponentModel;
     using Microsoft.Xna.Framework;
     using Paris.Engine;
     using Paris.Engine.Graphics;

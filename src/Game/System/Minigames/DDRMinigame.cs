@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework;
 using Paris.System.FSM;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine;
-using Paris.Engine.Graphics.Renderables;
 
 namespace Paris.Game.System.Minigames {
     public class DDRMinigame : MiniGameBase {
