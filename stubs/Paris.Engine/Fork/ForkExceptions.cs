@@ -1,0 +1,25 @@
+// Stand-in for the missing Paris engine: the MonoGame fork's exceptions for a failed OpenAL start and a missing GL extension.
+using System;
+
+namespace Microsoft.Xna.Framework.Audio
+{
+    public class OpenALInitException : Exception
+    {
+        public OpenALInitException(string i_message) : base(i_message)
+        {
+        }
+    }
+}
+
+namespace Microsoft.Xna.Framework.Graphics
+{
+    public class MonoGameUnsupportedGLExtension : Exception
+    {
+        public string ExtensionName { get; set; }
+
+        public MonoGameUnsupportedGLExtension(string i_extensionName) : base("Unsupported OpenGL extension " + i_extensionName)
+        {
+            ExtensionName = i_extensionName;
+        }
+    }
+}
