@@ -79,7 +79,7 @@ namespace Paris.Game {
             // Reset options
             this.vibrate = true;
             this.padSpeaker = true;
-            this.playerPalette = (byte)Player.Palettes.A;
+            this.playerPalette = (byte)Actor.Player.Palettes.A;
             this.stars = 100;
 
             // Reset XP

@@ -6,6 +6,7 @@ using Paris.Engine;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine.Graphics.Playfield;
 using Paris.Engine.Physic;
+using Paris.Engine.Graphics;
 
 namespace Paris.Game
 {

@@ -19,6 +19,7 @@ namespace Paris.Game.Actor
 {
     public class Player : Character
     {
+        public enum Palettes { A, B, C, D }
         #region Definitions
         /// <summary>States of the player object</summary>
         protected enum PlayerStates : int
@@ -142,7 +143,7 @@ namespace Paris.Game.Actor
             {
                 if (PlayerManager.Singleton.HostPlayer != null)
                 {
-                    this.controller = (MainController)PlayerManager.Singleton.HostPlayer.Controller;
+                    this.Controller = this.controller = (MainController)PlayerManager.Singleton.HostPlayer.Controller;
                     Renderer.Singleton.ButtonRender.CurrentPadType = controller.GetButtonType();
                     ((MainHUD)Scene2d.Active.HUD).StartEvent(Data.Events.Instruction, null);
                 }

@@ -60,7 +60,7 @@ namespace Paris.Game.Actor.Objects
                     this.Animator.Visible = !isKeyboard;
                     break;
                 case VisibleCondition.OnlyFrench:
-                    this.Animator.Visible = LocManager.Singleton.CurrentLanguage == LocManager.Language.French;
+                    this.Animator.Visible = LocManager.Singleton.CurrentLanguage == (int)Data.Languages.French;
                     break;
                 case VisibleCondition.None:
                     this.Animator.Visible = true;

@@ -478,7 +478,7 @@ namespace Paris.Game.Actor.Objects
 				if (i_player.Camera != null)
 				{
 					i_player.Camera.RemoveFollow(i_player);
-					i_player.Camera.MustFrameActor = null;
+					i_player.Camera.MustFrameActor = false;
 					i_player.Camera.Active = false;
 					i_player.Camera.HUD = null;
 					i_player.Camera = null;

@@ -1,0 +1,10 @@
+namespace Paris.AnimationData
+{
+    public enum SpoutAnimList
+    {
+        Hidden,
+        StartUp,
+        Spout,
+        End
+    }
+}
