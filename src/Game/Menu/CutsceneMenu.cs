@@ -144,7 +144,7 @@ namespace Paris.Game.Menu
                         sfx.Stop();
                     }
 
-                    if (HasNextLogo && InputManager.Singleton.SomeonePressedStart(false, true) == ParisInputType.ENTER)
+                    if (HasNextLogo && InputManager.Singleton.SomeonePressedStart(false, true) != ParisInputType.ENTER)
                     {
                         contextManager.RequestFadeOut(1.0f, Color.Black);
                     }

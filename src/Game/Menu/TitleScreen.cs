@@ -73,6 +73,9 @@ namespace Paris.Game.Menu {
                     this.PressedStart((ParisInputType)p);
                 }
             }
+            if (InputManager.Singleton.IsKeyJustPressed(InputManager.KeyboardCfg.Start)) {
+                this.PressedStart(ParisInputType.Keyboard);
+            }
         }
         public override void Uninit() {
             base.Uninit();

@@ -23,6 +23,8 @@ namespace Paris.Engine.Context
 
     public class ContextManager
     {
+        static NLog.Logger log = NLog.LogManager.GetCurrentClassLogger();
+
         public static ContextManager Singleton { get; private set; }
 
         /// <summary>Load contexts on a worker thread; this stand-in always loads them on the game thread.</summary>
@@ -130,7 +132,7 @@ namespace Paris.Engine.Context
             Type type = Type.GetType(name);
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                type = type ?? assembly.GetType(name);
+                type = type ?? assembly.GetType(name) ?? Array.Find(assembly.GetTypes(), t => t.Name == name);
             }
             if (type == null)
             {
@@ -145,6 +147,7 @@ namespace Paris.Engine.Context
             if (pendingContext != null && Fadestate == FadeState.Transparent)
             {
                 Context next = (Context)Activator.CreateInstance(FindType(pendingContext));
+                log.Info("Switching context {0} -> {1}", CurrentContext == null ? "none" : CurrentContext.GetType().Name, next.GetType().Name);
                 pendingContext = null;
                 if (CurrentContext != null)
                 {

@@ -35,8 +35,13 @@ namespace Paris.Engine.System
         // Synched once every remote player's save has arrived.
         public bool Synched => Players.TrueForAll(p => p.IsLocalPlayer || (p.Save != null && p.Save.Loaded));
 
+        /// <summary>Adds a local player on that input, unless one already plays on it.</summary>
         public void AddPlayer(ParisInputType i_input)
         {
+            if (Players.Exists(p => p.Input == i_input))
+            {
+                return;
+            }
             int id = 0;
             while (Players.Exists(p => p.PlayerID == id))
             {
