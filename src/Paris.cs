@@ -190,6 +190,11 @@ namespace Paris
 
             contextManager.StartPreLoadingGlobalAssets();
 
+            if (StartContext != "Paris.Game.Menu.LogoScreen")
+            {
+                // A -context screen starts with the keyboard player joined, as the title screen's Start does.
+                PlayerManager.Singleton.AddPlayer(ParisInputType.Keyboard);
+            }
             contextManager.SwitchToContext(StartContext, 0.0f, Color.Black);
 
             InitLeaderboards();

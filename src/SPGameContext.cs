@@ -18,14 +18,24 @@ namespace Paris
 
         private StartMenu startMenu;
         private Player menuOwner;
+        private string scenePath;
 
-        /// <summary>The scene of the level: the current planet's environment.</summary>
+        public SPGameContext()
+        {
+        }
+
+        public SPGameContext(string i_scenePath)
+        {
+            scenePath = i_scenePath;
+        }
+
+        /// <summary>The scene of the level: the scene path it was opened with, else the current planet's environment.</summary>
         protected virtual string ScenePath
         {
             get
             {
                 GameInfo info = GameInfo.Singleton;
-                return "2d\\Level\\Scene2d\\Planets\\" + info.Planets[info.CurrentPlanetID].Environment;
+                return scenePath ?? "2d\\Level\\Scene2d\\Planets\\" + info.Planets[info.CurrentPlanetID].Environment;
             }
         }
 

@@ -18,5 +18,11 @@ namespace Paris.Game
         {
             LoadingCutscene = i_cutscene;
         }
+
+        /// <summary>A scene path (such as the multiplayer lobby's) opens as a level that loads that scene.</summary>
+        protected override Context CreateContext(string i_name)
+        {
+            return i_name.Contains('\\') ? new SPGameContext(i_name) : base.CreateContext(i_name);
+        }
     }
 }

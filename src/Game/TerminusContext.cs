@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Paris.Engine;
 using Paris.Engine.Scene;
 using Paris.Game.Actor;
+using Paris.Game.Actor.Objects;
 using Paris.Game.Data;
 using Paris.Game.HUD;
 
@@ -37,6 +38,7 @@ namespace Paris.Game
             Bus bus = new Bus();
             bus.Position = new Vector3(BUS_X, LANES[bus.Lane], 0);
             AddToScene(bus);
+            AddToScene(new PlayerSpawner { Position = bus.Position });
 
             GameCamera2d camera = scene.CurrentCamera;
             if (camera == null)

@@ -577,7 +577,7 @@ namespace Paris.Game.Actor
                 var fontType = FontData.FontType.SharpKnifeNumbersOutline;
                 var c = Color.White;
                 
-                Scene2d.Active.DmgDisplay.Add( (int) player.PlayerInfo.PlayerID, (int) fontType, base.Position2D + this.DamageDisplayOffset, (int) rawdmg, c );
+                Scene2d.Active.DmgDisplay.Add( lastPlayerDamageFrom, (int) fontType, base.Position2D + this.DamageDisplayOffset, (int) rawdmg, c );
             }
 
             // Do the hurt if the incomming damage is more than 0
@@ -608,7 +608,7 @@ namespace Paris.Game.Actor
 
                 //Send to weapon
                 //Renvoie aux weapons qui attendent des signaux.
-                SendMessage( hurtFrom, CHARACTER_DMG_MEMORY_SIZE, new DamageExtraInfo( dmg, this ) );
+                SendMessage( hurtFrom, (int)MessageType.DidDamage, new DamageExtraInfo( dmg, this ) );
 
                 //General things
                 PlayHurtSound(dmg);
@@ -813,14 +813,9 @@ namespace Paris.Game.Actor
             var owner = packetReader.ReadByte();
             var pl = (PlayerSpawner)Scene2d.Active.PlayerSpawner;
             lastHitOwner = pl.GetPlayerByNetID(owner);
-            random = packetReader.ReadByte();
+            random = packetReader.ReadByte() is var rnd && rnd != 0xFF ? rnd : null;
 
             bool redo = base.ReadPacket( packetReader );
-
-            if( !redo )
-            {
-                return redo;
-            }
 
             HP = packetReader.ReadInt32();
             dead = packetReader.ReadBoolean();

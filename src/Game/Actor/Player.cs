@@ -143,7 +143,7 @@ namespace Paris.Game.Actor
             {
                 if (PlayerManager.Singleton.HostPlayer != null)
                 {
-                    this.Controller = this.controller = (MainController)PlayerManager.Singleton.HostPlayer.Controller;
+                    this.Controller = this.controller = (MainController)PlayerInfo.Controller;
                     Renderer.Singleton.ButtonRender.CurrentPadType = controller.GetButtonType();
                     ((MainHUD)Scene2d.Active.HUD).StartEvent(Data.Events.Instruction, null);
                 }

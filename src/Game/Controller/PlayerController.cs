@@ -717,9 +717,9 @@ namespace Paris.Game.Controller
                 if (!SuspendKeyboardController)
                 {
                     if (i_bHold)
-                        return InputManager.Singleton.IsKeyPressed(Config.Melee);
+                        return InputManager.Singleton.IsKeyPressed(Config.Shoot);
                     else
-                        return InputManager.Singleton.IsKeyJustPressed(Config.Melee);
+                        return InputManager.Singleton.IsKeyJustPressed(Config.Shoot);
                 }
                 else
                     return false;

@@ -76,6 +76,12 @@ namespace Paris.Game.Menu
                 controller.GetControllerType();
             }
             slides = new Texture2D[HOWTOPLAY_SLIDES_CONTROLLER.Length];
+            for (int i = 0; i < slides.Length; i++)
+            {
+                // Controller-specific slides have a keyboard version.
+                slides[i] = ContextManager.Singleton.LoadContent<Texture2D>("Menu\\HowToPlay\\HowToPlay" + (i + 1).ToString("00")
+                    + (HOWTOPLAY_SLIDES_CONTROLLER[i] && controller.GetControllerType() == ParisInputType.Keyboard ? "_Keyboard" : ""));
+            }
 
             Renderer.Singleton.IsMouseVisible = true;
             currentSlideIndex = 0;

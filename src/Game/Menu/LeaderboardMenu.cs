@@ -105,7 +105,7 @@ namespace Paris.Game.Menu
             idle = false;
             changedFilter = false;
             movedUp = false;
-            showingLeaderBoard = LeaderboardData.LeaderboardType.Count;
+            showingLeaderBoard = 0;
             nextLeaderboard = showingLeaderBoard;
             
             if ((int)controller.GetControllerType() >= 0 && (int)controller.GetControllerType() <= 3)
@@ -171,11 +171,11 @@ namespace Paris.Game.Menu
         {
             if (nextLeaderboard < 0)
             {
-                nextLeaderboard = (LeaderboardData.LeaderboardType)(-1);
+                nextLeaderboard = LeaderboardData.LeaderboardType.Count - 1;
             }
-            else if (nextLeaderboard >= 0)
+            else if (nextLeaderboard >= LeaderboardData.LeaderboardType.Count)
             {
-                nextLeaderboard = LeaderboardData.LeaderboardType.Count;
+                nextLeaderboard = 0;
             }
             fsm.ChangeState((byte)States.TurnPage);
         }
@@ -295,7 +295,7 @@ namespace Paris.Game.Menu
         {
             nextLeaderboard = showingLeaderBoard;
             LeaderboardManagerBase leaderboardManager = LeaderboardManagerBase.Singleton;
-            leaderboardManager.CurrentFilter = (LeaderboardManagerBase.FilterType)((int)leaderboardManager.CurrentFilter + 1);
+            leaderboardManager.CurrentFilter = (LeaderboardManagerBase.FilterType)(((int)leaderboardManager.CurrentFilter + 1) % (int)LeaderboardManagerBase.FilterType.Count);
             changedFilter = true;
             fsm.ChangeState((byte)States.TurnPage);
         }

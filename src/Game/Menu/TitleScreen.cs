@@ -73,7 +73,7 @@ namespace Paris.Game.Menu {
                     this.PressedStart((ParisInputType)p);
                 }
             }
-            if (InputManager.Singleton.IsKeyJustPressed(InputManager.KeyboardCfg.Start)) {
+            if (InputManager.Singleton.IsKeyJustPressed(InputManager.KeyboardCfg.Start) && !InputManager.Singleton.IsKeyPressed(Keys.LeftAlt) && !InputManager.Singleton.IsKeyPressed(Keys.RightAlt)) {
                 this.PressedStart(ParisInputType.Keyboard);
             }
         }

@@ -141,12 +141,18 @@ namespace Paris.Engine.Context
             return type;
         }
 
+        /// <summary>Creates the context that a switch names.</summary>
+        protected virtual Context CreateContext(string name)
+        {
+            return (Context)Activator.CreateInstance(FindType(name));
+        }
+
         public virtual void Tick(float deltaTime)
         {
             UpdateFade(deltaTime);
             if (pendingContext != null && Fadestate == FadeState.Transparent)
             {
-                Context next = (Context)Activator.CreateInstance(FindType(pendingContext));
+                Context next = CreateContext(pendingContext);
                 log.Info("Switching context {0} -> {1}", CurrentContext == null ? "none" : CurrentContext.GetType().Name, next.GetType().Name);
                 pendingContext = null;
                 if (CurrentContext != null)

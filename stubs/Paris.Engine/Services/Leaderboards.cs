@@ -101,7 +101,8 @@ namespace Paris.Engine.System.Leaderboards
         public enum FilterType
         {
             Global,
-            Friends
+            Friends,
+            Count
         }
 
         public static LeaderboardManagerBase Singleton { get; private set; }

@@ -223,6 +223,7 @@ namespace Paris.Game.Actor.Objects
             this.Animator.Visible = false;
 
             this.attackTimer = 0.2f;
+            this.rawDamage = i_damage;
             this.attackBoxDmgInfo = new DamageInfo(this.owner, i_damage, DamageType.Normal);
 
             UpdateMelee();
@@ -253,7 +254,7 @@ namespace Paris.Game.Actor.Objects
 
             playfieldIntersection = Vector2.Zero;
             
-            Scene2d.Active.CollisionManager.RayCast(rayInfo, out playfieldIntersection);
+            if (Scene2d.Active.CollisionManager.RayCast(rayInfo, out playfieldIntersection)) newPos += ParisMath.ToVector3(playfieldIntersection - end);
 
             this.Position = newPos;
             BodyComponent.Enabled = true;

@@ -381,6 +381,7 @@ namespace Paris.Game.Actor.Objects
 								}
 
 								player.PlayerInfo = pInfo;
+								player.Camera = pInfo.Camera;
 								Players.Add(player);
 
 								if (i_bIsNewMidGameSpawn)
@@ -453,7 +454,7 @@ namespace Paris.Game.Actor.Objects
 				bool playerFound = false;
 				for (int jj = 0; jj < Players.Count && !playerFound; jj++)
 				{
-					if (PlayerManager.Singleton.Players[ii].PlayerNetID == Players[jj].PlayerNetID)
+					if (PlayerManager.Singleton.Players[ii] == Players[jj].PlayerInfo)
 					{
 						playerFound = true;
 					}

@@ -186,14 +186,14 @@ namespace Paris.Game.Actor.Objects
         {
             if (MovementPattern == MovementPatterns.Horizontal)
             {
-                var rect = ParisMath.Offset(MovementZone, Position);
+                var rect = ParisMath.Offset(MovementZone, pos);
                 rect.Height = 1;
 
                 Renderer.Singleton.DrawRectangle(rect, Color.Plum);
             }
             else if (MovementPattern == MovementPatterns.Vertical)
             {
-                var rect = ParisMath.Offset(MovementZone, Position);
+                var rect = ParisMath.Offset(MovementZone, pos);
                 rect.Width = 1;
 
                 Renderer.Singleton.DrawRectangle(rect, Color.Plum);

@@ -74,7 +74,7 @@ namespace Paris.Game.Actor.Objects
                 // Linear.
                 for (int i = 0; i < pointCount; i++)
                 {
-                    float fRate = (float)i / (float)pointCount;
+                    float fRate = (float)i / (float)(pointCount - 1);
                     Vector2 vPos = i_vStart + fRate * vTransRate;
                     pointsOld[i] = points[i] = vPos;
                 }
@@ -94,7 +94,7 @@ namespace Paris.Game.Actor.Objects
 
                 for (int i = 0; i < pointCount; i++)
                 {
-                    Vector2 vGeneratedPos = Vector2.CatmullRom( v1p, i_vStart, i_vEnd, v2p, (float)i / (float) pointCount );
+                    Vector2 vGeneratedPos = Vector2.CatmullRom( v1p, i_vStart, i_vEnd, v2p, (float)i / (float)(pointCount - 1) );
                     pointsOld[i] = points[i] = vGeneratedPos;
                 }
             }

@@ -76,7 +76,7 @@ namespace Paris.Game.Actor.Objects
 
 		public float GetMaxSpeed()
 		{
-			return MAX_SPEED * (Position.Y < End.Y ? 1.0f : -1.0f);
+			return MAX_SPEED * ((End.X - Position.X) * (End.Y - Position.Y) > 0 ? 1.0f : -1.0f);
 		}
 
 		public float GetAcceleration()

@@ -368,7 +368,7 @@ namespace Paris.Game.HUD.SubMenu
 
                     menu.Focus = achievementSelection;
                     achievementSelection.ResetSelection();
-                    achievementDescription.Dlg.Play(AchievementManager.Singleton.Achievements[achievementSelection.Selection].Description, null);
+                    if (achievementSelection.Items.Count > 0) achievementDescription.Dlg.Play(AchievementManager.Singleton.Achievements[achievementSelection.Selection].Description, null);
 
                     foreach (SelectionItem item in achievementSelection.Items)
                     {
@@ -420,10 +420,13 @@ namespace Paris.Game.HUD.SubMenu
 
                     menu.Focus = optionsSelection;
                     optionsSelection.ResetSelection();
+                    ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.DoubleTapRoll]).Value = Controller.PlayerController.AllowDoubleTapToRoll[player.PlayerInfo.PlayerID] ? 1 : 0;
+                    ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.Vibration]).Value = player.Controller.GetControllerType() <= ParisInputType.ControllerFour && InputManager.Singleton.AllowRumble[(int)player.Controller.GetControllerType()] ? 1 : 0;
                     break;
 
                 case FSM.StateStep.Tick:
                     {
+                        Controller.PlayerController.AllowDoubleTapToRoll[player.PlayerInfo.PlayerID] = ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.DoubleTapRoll]).Value == 1;
                         if (optionsSelection.Selection == (int)PlayerOptions.Vibration)
                         {
                             bool controllerState = ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.Vibration]).Value == 1;

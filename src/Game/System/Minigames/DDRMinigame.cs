@@ -78,6 +78,8 @@ namespace Paris.Game.System.Minigames {
                 switch (m_keys[i]) {
                 case Buttons.A:
                     abutton = ButtonRender.BRButtons.A; break;
+                case Buttons.B:
+                    abutton = ButtonRender.BRButtons.B; break;
                 case Buttons.X:
                     abutton = ButtonRender.BRButtons.X; break;
                 case Buttons.Y:
