@@ -32,7 +32,12 @@ namespace SpeedTheGame.Tests
         {
             ContextManager manager = ContextManager.Singleton;
             manager.SwitchToContext(name, 0f, Microsoft.Xna.Framework.Color.Black);
-            Tick(0.1f, 2);
+            do
+            {
+                Tick(0.1f);
+            }
+            while (!manager.ContextLoaded);
+            Tick(0.1f);
             return manager.CurrentContext;
         }
 

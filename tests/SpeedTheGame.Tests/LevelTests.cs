@@ -19,6 +19,7 @@ using Paris.Game.Controller;
 using Paris.Game.Data;
 using Paris.Game.HUD;
 using Paris.Game.HUD.SubMenu;
+using Paris.Game.Menu;
 using Paris.Game.Menu.Control;
 using Paris.Game.System.Minigames;
 using Paris.Menu;
@@ -254,19 +255,20 @@ namespace SpeedTheGame.Tests
             fixture.Tick(0.01f);
             Assert.True(PlayerController.AllowDoubleTapToRoll[0]);
             Press(Keys.L);
-
-            Press(Keys.S); // Exit Game (Leave Game is skipped) → Yes: the local saves are asked for and the menu closes
-            Press(Keys.K);
-            Press(Keys.K);
-            Assert.True(PlayerManager.Singleton.HostPlayer.Save.RequestSave);
+            Press(Keys.Escape); // Pause closes it
             fixture.Tick(0.01f);
             Assert.Null(Field<Player>(level, "menuOwner"));
 
             Press(Keys.Escape);
-            Assert.NotNull(Field<Player>(level, "menuOwner"));
-            Press(Keys.Escape); // Pause closes it again
-            fixture.Tick(0.01f);
+            Press(Keys.S);
+            Press(Keys.S);
+            Press(Keys.S); // Exit Game (Leave Game is skipped) → Yes: the local saves are asked for, the level is left
+            Press(Keys.K);
+            Press(Keys.K);
+            Assert.True(PlayerManager.Singleton.HostPlayer.Save.RequestSave);
             Assert.Null(Field<Player>(level, "menuOwner"));
+            fixture.Tick(0.5f, 3);
+            Assert.IsType<TitleScreen>(ContextManager.Singleton.CurrentContext);
         }
 
         [Fact]

@@ -244,6 +244,7 @@ namespace Paris.Game.HUD.SubMenu
                         }
 
                         Close();
+                        ContextManager.Singleton.SwitchToContext("Paris.Game.Menu.TitleScreen", Context.MENU_TRANSITION_TIME, Color.Black);
                     }
                     else
                     {
