@@ -1,5 +1,9 @@
 using System;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Input;
 using Paris.Engine.Context;
+using Paris.System.Input;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,6 +52,40 @@ namespace SpeedTheGame.Tests
             {
                 ContextManager.Singleton.Tick(deltaTime);
             }
+        }
+
+        /// <summary>Holds these keys and pad-0 buttons this frame, with nothing held the frame before.</summary>
+        public static void Hold(Keys[] keys, params Buttons[] buttons)
+        {
+            InputManager input = InputManager.Singleton ?? new InputManager();
+            GamePadTriggers triggers = new GamePadTriggers(buttons.Contains(Buttons.LeftTrigger) ? 1 : 0, buttons.Contains(Buttons.RightTrigger) ? 1 : 0);
+            GamePadState[] pads = new GamePadState[4];
+            pads[0] = new GamePadState(new GamePadThumbSticks(), triggers, new GamePadButtons(buttons.Aggregate((Buttons)0, (a, b) => a | b)), new GamePadDPad());
+            SetField(input, "mOldKeys", new KeyboardState());
+            SetField(input, "mKeys", new KeyboardState(keys));
+            SetField(input, "mOldPads", new GamePadState[4]);
+            SetField(input, "mPads", pads);
+        }
+
+        static FieldInfo FindField(Type type, string name)
+        {
+            FieldInfo field = null;
+            for (; field == null; type = type.BaseType)
+            {
+                field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            }
+            return field;
+        }
+
+        /// <summary>A private field of the game's own objects, read as the code under test left it.</summary>
+        public static T Field<T>(object obj, string name)
+        {
+            return (T)FindField(obj.GetType(), name).GetValue(obj);
+        }
+
+        static void SetField(object obj, string name, object value)
+        {
+            FindField(obj.GetType(), name).SetValue(obj, value);
         }
 
         public void Dispose()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Paris;
@@ -34,21 +33,6 @@ namespace SpeedTheGame.Tests
             ["ShowSubMenu"] = c => c.ShowSubMenu(), ["SwapColor"] = c => c.SwapColor(),
         };
 
-        /// <summary>Presses the keys (or pad buttons) this frame, with nothing held the frame before.</summary>
-        static void Press(Keys[] keys, Buttons[] buttons = null)
-        {
-            InputManager input = InputManager.Singleton ?? new InputManager();
-            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(InputManager).GetField("mOldKeys", flags).SetValue(input, new KeyboardState());
-            typeof(InputManager).GetField("mKeys", flags).SetValue(input, new KeyboardState(keys));
-            GamePadState[] pads = new GamePadState[4];
-            buttons = buttons ?? new Buttons[0];
-            GamePadTriggers triggers = new GamePadTriggers(buttons.Contains(Buttons.LeftTrigger) ? 1 : 0, buttons.Contains(Buttons.RightTrigger) ? 1 : 0);
-            pads[0] = new GamePadState(new GamePadThumbSticks(), triggers, new GamePadButtons(buttons.Aggregate((Buttons)0, (a, b) => a | b)), new GamePadDPad());
-            typeof(InputManager).GetField("mPads", flags).SetValue(input, pads);
-            typeof(InputManager).GetField("mOldPads", flags).SetValue(input, new GamePadState[4]);
-        }
-
         static string Fired(PlayerController controller)
         {
             return string.Join(",", ACTIONS.Where(a => a.Value(controller)).Select(a => a.Key));
@@ -68,7 +52,7 @@ namespace SpeedTheGame.Tests
             };
             foreach ((Keys key, string expected) in keys)
             {
-                Press(new[] { key });
+                GameFixture.Hold(new[] { key });
                 Assert.Equal(expected, Fired(keyboard));
             }
 
@@ -82,7 +66,7 @@ namespace SpeedTheGame.Tests
             };
             foreach ((Buttons button, string expected) in buttons)
             {
-                Press(new Keys[0], new[] { button });
+                GameFixture.Hold(new Keys[0], new[] { button });
                 Assert.Equal(expected, Fired(pad));
             }
         }
@@ -95,7 +79,7 @@ namespace SpeedTheGame.Tests
             InputManager.KeyboardCfg = config;
             PlayerController keyboard = new PlayerController();
             keyboard.SetController(ParisInputType.Keyboard);
-            Press(new[] { Keys.X });
+            GameFixture.Hold(new[] { Keys.X });
             Assert.Equal("Shoot,Talk", Fired(keyboard));
 
             PlayerController.SuspendKeyboardController = true;
@@ -111,7 +95,7 @@ namespace SpeedTheGame.Tests
         {
             PlayerController local = new PlayerController();
             local.SetController(ParisInputType.Keyboard);
-            Press(new[] { Keys.Left, Keys.Up });
+            GameFixture.Hold(new[] { Keys.Left, Keys.Up });
             MemoryStream packet = new MemoryStream();
             local.WritePacket(new BinaryWriter(packet), zeroOut);
             Assert.Equal(1, packet.Length);

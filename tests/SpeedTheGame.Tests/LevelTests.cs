@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -47,33 +46,12 @@ namespace SpeedTheGame.Tests
             PlayerManager.Singleton.AddPlayer(ParisInputType.Keyboard);
         }
 
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(name);
-        }
-
-        /// <summary>Holds these keys and pad-0 buttons this frame, with nothing held the frame before.</summary>
-        static void Input(Keys[] keys, params Buttons[] pad)
-        {
-            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(InputManager).GetField("mOldKeys", flags).SetValue(InputManager.Singleton, new KeyboardState());
-            typeof(InputManager).GetField("mKeys", flags).SetValue(InputManager.Singleton, new KeyboardState(keys));
-            typeof(InputManager).GetField("mOldPads", flags).SetValue(InputManager.Singleton, new GamePadState[4]);
-            typeof(InputManager).GetField("mPads", flags).SetValue(InputManager.Singleton,
-                new[] { new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, pad), new GamePadState(), new GamePadState(), new GamePadState() });
-        }
-
         /// <summary>One tick of the level with the key just pressed, then released.</summary>
         void Press(Keys key)
         {
-            Input(new[] { key });
+            GameFixture.Hold(new[] { key });
             fixture.Tick(0.01f);
-            Input(new Keys[0]);
+            GameFixture.Hold(new Keys[0]);
         }
 
         TerminusContext Level()
@@ -85,7 +63,7 @@ namespace SpeedTheGame.Tests
 
         static MainHUD Hud => (MainHUD)Scene2d.Active.HUD;
 
-        static MenuObject HudObject(string name) => Field<GameMenu>(Hud, "m_menu").GetGameObjectByName(name);
+        static MenuObject HudObject(string name) => GameFixture.Field<GameMenu>(Hud, "m_menu").GetGameObjectByName(name);
 
         [Fact]
         public void MainHudShowsDistanceHealthFuelLightAndShakesOnACrash()
@@ -122,7 +100,7 @@ namespace SpeedTheGame.Tests
             Assert.Null(Scene2d.Active.GetGameObjectsOfType<Pickup>().FirstOrDefault(p => p.Active));
             fixture.Tick(0.2f, 3); // the 3 s line ends; the DDR minigame starts
 
-            List<Buttons> sequence = Field<List<Buttons>>(Field<List<MiniGameBase>>(Hud, "m_minigames")[0], "m_keys");
+            List<Buttons> sequence = GameFixture.Field<List<Buttons>>(GameFixture.Field<List<MiniGameBase>>(Hud, "m_minigames")[0], "m_keys");
             foreach (Buttons button in sequence.ToList())
             {
                 Press(DDR_KEYS[button]);
@@ -170,21 +148,21 @@ namespace SpeedTheGame.Tests
             DDRMinigame ddr = new DDRMinigame();
             ddr.Init();
             ddr.Reset();
-            List<Buttons> sequence = Field<List<Buttons>>(ddr, "m_keys");
+            List<Buttons> sequence = GameFixture.Field<List<Buttons>>(ddr, "m_keys");
             Assert.Equal(8, sequence.Count);
             Assert.All(sequence, b => Assert.Contains(b, DDR_KEYS.Keys));
             bool Tap(Buttons b)
             {
-                Input(new[] { DDR_KEYS[b] });
+                GameFixture.Hold(new[] { DDR_KEYS[b] });
                 bool done = ddr.Tick(0.01f);
-                Input(new Keys[0]);
+                GameFixture.Hold(new Keys[0]);
                 return done;
             }
 
             Assert.False(Tap(sequence[0]));
             Assert.False(Tap(sequence[1]));
             Assert.False(Tap(DDR_KEYS.Keys.First(b => b != sequence[2])));
-            Assert.Equal(0, Field<int>(ddr, "m_currentCodePos"));
+            Assert.Equal(0, GameFixture.Field<int>(ddr, "m_currentCodePos"));
             Assert.False(ddr.Tick(0.01f)); // no button: no change
             Assert.Equal(new[] { false, false, false, false, false, false, false, true }, sequence.Select(Tap));
         }
@@ -197,9 +175,9 @@ namespace SpeedTheGame.Tests
             tap.Reset();
             bool Mash(float dt)
             {
-                Input(new[] { Keys.K });
+                GameFixture.Hold(new[] { Keys.K });
                 bool done = tap.Tick(dt);
-                Input(new Keys[0]);
+                GameFixture.Hold(new Keys[0]);
                 return done;
             }
 
@@ -220,7 +198,7 @@ namespace SpeedTheGame.Tests
                 GameInfo.Singleton.Fuel = fuel;
                 fixture.Frames(1); // the bus runs one frame: speed and fuel move a little
                 Color[] pixels = new Color[480 * 270];
-                Field<RenderTarget2D>(Renderer.Singleton, "screen").GetData(pixels);
+                GameFixture.Field<RenderTarget2D>(Renderer.Singleton, "screen").GetData(pixels);
                 bool Orange(Vector2 dial, float angle, float length)
                 {
                     Vector2 p = dial + length * new Vector2(MathF.Cos(MathHelper.ToRadians(angle)), MathF.Sin(MathHelper.ToRadians(angle)));
@@ -235,19 +213,19 @@ namespace SpeedTheGame.Tests
         public void EscapeOpensThePauseMenuAndItsEntriesWork()
         {
             TerminusContext level = Level();
-            StartMenu menu = Field<StartMenu>(level, "startMenu");
-            SelectionMenuControl main = (SelectionMenuControl)Field<GameMenu>(menu, "menu").GetGameObjectByName("StartMenuSelection");
+            StartMenu menu = GameFixture.Field<StartMenu>(level, "startMenu");
+            SelectionMenuControl main = (SelectionMenuControl)GameFixture.Field<GameMenu>(menu, "menu").GetGameObjectByName("StartMenuSelection");
             PlayerController.AllowDoubleTapToRoll[0] = false;
 
             Press(Keys.Escape);
-            Assert.NotNull(Field<Player>(level, "menuOwner"));
+            Assert.NotNull(GameFixture.Field<Player>(level, "menuOwner"));
             Assert.True(main.Items[1].Hidden && main.Items[4].Hidden); // Leaderboards, Unlock Full Game
             Assert.True(main.Items[5].Disabled); // Leave Game: one local player, no session
 
             Press(Keys.S); // Achievements (the engine has none)
             Press(Keys.K);
             fixture.Tick(0.01f);
-            Assert.Equal(1, Field<FSM>(menu, "fsm").CurrentState); // its page opens
+            Assert.Equal(1, GameFixture.Field<FSM>(menu, "fsm").CurrentState); // its page opens
             Press(Keys.L);
             Press(Keys.S); // Help & Options: double-tap roll to Yes
             Press(Keys.K);
@@ -257,7 +235,7 @@ namespace SpeedTheGame.Tests
             Press(Keys.L);
             Press(Keys.Escape); // Pause closes it
             fixture.Tick(0.01f);
-            Assert.Null(Field<Player>(level, "menuOwner"));
+            Assert.Null(GameFixture.Field<Player>(level, "menuOwner"));
 
             Press(Keys.Escape);
             Press(Keys.S);
@@ -266,7 +244,7 @@ namespace SpeedTheGame.Tests
             Press(Keys.K);
             Press(Keys.K);
             Assert.True(PlayerManager.Singleton.HostPlayer.Save.RequestSave);
-            Assert.Null(Field<Player>(level, "menuOwner"));
+            Assert.Null(GameFixture.Field<Player>(level, "menuOwner"));
             fixture.Tick(0.5f, 3);
             Assert.IsType<TitleScreen>(ContextManager.Singleton.CurrentContext);
         }
@@ -283,9 +261,9 @@ namespace SpeedTheGame.Tests
             menu.Show(player);
             void Tap(Buttons b)
             {
-                Input(new Keys[0], b);
+                GameFixture.Hold(new Keys[0], b);
                 menu.Tick(player, 0.01f);
-                Input(new Keys[0]);
+                GameFixture.Hold(new Keys[0]);
                 menu.Tick(player, 0.01f);
             }
             InputManager.Singleton.AllowRumble[0] = true;
@@ -294,7 +272,7 @@ namespace SpeedTheGame.Tests
             Tap(Buttons.DPadDown);
             Tap(Buttons.A); // Help & Options
             Tap(Buttons.DPadDown); // Vibration
-            OptionSelectionItem vibration = (OptionSelectionItem)((SelectionMenuControl)Field<GameMenu>(menu, "menu").GetGameObjectByName("OptionsSelection")).Items[1];
+            OptionSelectionItem vibration = (OptionSelectionItem)((SelectionMenuControl)GameFixture.Field<GameMenu>(menu, "menu").GetGameObjectByName("OptionsSelection")).Items[1];
             Assert.Equal(1, vibration.Value);
             Assert.True(InputManager.Singleton.AllowRumble[0]);
             Tap(Buttons.DPadLeft);

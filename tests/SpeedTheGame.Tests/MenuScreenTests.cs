@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Paris;
@@ -27,28 +26,16 @@ namespace SpeedTheGame.Tests
         {
             this.fixture = fixture;
             PlayerManager.Singleton.AddPlayer(ParisInputType.Keyboard);
-            SetKeys();
-        }
-
-        static void SetKeys(params Keys[] keys)
-        {
-            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(InputManager).GetField("mOldKeys", flags).SetValue(InputManager.Singleton, new KeyboardState());
-            typeof(InputManager).GetField("mKeys", flags).SetValue(InputManager.Singleton, new KeyboardState(keys));
+            GameFixture.Hold(new Keys[0]);
         }
 
         /// <summary>Presses the keys for one game step, then releases them for one.</summary>
         void Press(params Keys[] keys)
         {
-            SetKeys(keys);
+            GameFixture.Hold(keys);
             fixture.Tick(STEP);
-            SetKeys();
+            GameFixture.Hold(new Keys[0]);
             fixture.Tick(STEP);
-        }
-
-        static T Get<T>(object obj, string field)
-        {
-            return (T)obj.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
         }
 
         /// <summary>Runs the 1 s fade out and the switch it ends with.</summary>
@@ -89,12 +76,12 @@ namespace SpeedTheGame.Tests
             Assert.True(PlayerController.SuspendKeyboardController);
             fixture.Tick(0.2f, 10);
             Assert.Equal(new[] { "dir", "Team\\", " \u0080Example Studio", "", "Thanks\\", " \u0080MonoGame", " \u0080Our Backers", "3 Found" },
-                Get<List<string>>(credits, "terminalStringsToDisplay"));
+                GameFixture.Field<List<string>>(credits, "terminalStringsToDisplay"));
 
             fixture.Tick(0.1f, 54); // fade in 1 s, idle 5 s, fade out 1 s (from the start)
-            Assert.Equal(1, Get<int>(credits, "currentNameCatefory"));
+            Assert.Equal(1, GameFixture.Field<int>(credits, "currentNameCatefory"));
             fixture.Tick(0.1f, 70);
-            Assert.Equal(0, Get<int>(credits, "currentNameCatefory"));
+            Assert.Equal(0, GameFixture.Field<int>(credits, "currentNameCatefory"));
             fixture.Frames(1);
 
             Press(Keys.Escape);
@@ -106,7 +93,7 @@ namespace SpeedTheGame.Tests
         public void CreditsTerminalRunsTypedCommandsSixteenLinesAtMost()
         {
             CreditsMenu credits = (CreditsMenu)fixture.SwitchTo("CreditsMenu");
-            List<string> lines = Get<List<string>>(credits, "terminalStringsToDisplay");
+            List<string> lines = GameFixture.Field<List<string>>(credits, "terminalStringsToDisplay");
             RunCommand("cls");
             Assert.Empty(lines);
             RunCommand("dir mono");
@@ -127,12 +114,12 @@ namespace SpeedTheGame.Tests
         public void HowToPlayLoadsEverySlideAndWrapsRound()
         {
             HowToPlay howTo = (HowToPlay)fixture.SwitchTo("HowToPlay");
-            Assert.All(Get<Texture2D[]>(howTo, "slides"), Assert.NotNull);
+            Assert.All(GameFixture.Field<Texture2D[]>(howTo, "slides"), Assert.NotNull);
             Press(Keys.A);
-            Assert.Equal(19, Get<int>(howTo, "currentSlideIndex"));
+            Assert.Equal(19, GameFixture.Field<int>(howTo, "currentSlideIndex"));
             Press(Keys.D);
             Press(Keys.D);
-            Assert.Equal(1, Get<int>(howTo, "currentSlideIndex"));
+            Assert.Equal(1, GameFixture.Field<int>(howTo, "currentSlideIndex"));
             fixture.Frames(1);
             Press(Keys.L);
             Assert.IsType<TitleScreen>(Leave());
@@ -155,7 +142,7 @@ namespace SpeedTheGame.Tests
         {
             LeaderboardBase board = BoardWithScores(3);
             object menu = fixture.SwitchTo("LeaderboardMenu");
-            Assert.True(Get<bool>(menu, "idle"));
+            Assert.True(GameFixture.Field<bool>(menu, "idle"));
             Assert.Equal(new[] { 1, 2, 3 }, board.HighScores.ConvertAll(s => s.rank));
             Assert.Equal(new[] { 3.0, 2.0, 1.0 }, board.HighScores.ConvertAll(s => s.value.Value));
             fixture.Frames(1);
@@ -172,18 +159,18 @@ namespace SpeedTheGame.Tests
             {
                 Press(Keys.S);
             }
-            Assert.Equal(49, Get<int>(menu, "selection"));
-            Assert.Equal(40, Get<int>(menu, "showingStart"));
+            Assert.Equal(49, GameFixture.Field<int>(menu, "selection"));
+            Assert.Equal(40, GameFixture.Field<int>(menu, "showingStart"));
             Press(Keys.S);
             fixture.Tick(STEP);
             Assert.Equal(50, board.FetchedBaseRank);
             Assert.Equal(10, board.HighScores.Count);
-            Assert.Equal(0, Get<int>(menu, "selection"));
+            Assert.Equal(0, GameFixture.Field<int>(menu, "selection"));
 
             Press(Keys.W);
             fixture.Tick(STEP);
             Assert.Equal(0, board.FetchedBaseRank);
-            Assert.Equal(49, Get<int>(menu, "selection"));
+            Assert.Equal(49, GameFixture.Field<int>(menu, "selection"));
             Press(Keys.Escape);
             Leave();
         }
@@ -195,11 +182,11 @@ namespace SpeedTheGame.Tests
             object menu = fixture.SwitchTo("LeaderboardMenu");
             Press(Keys.D);
             fixture.Tick(STEP);
-            Assert.Equal(0, Get<int>(menu, "showingLeaderBoard"));
+            Assert.Equal(0, GameFixture.Field<int>(menu, "showingLeaderBoard"));
             Press(Keys.A);
             fixture.Tick(STEP);
-            Assert.Equal(0, Get<int>(menu, "showingLeaderBoard"));
-            Assert.True(Get<bool>(menu, "idle"));
+            Assert.Equal(0, GameFixture.Field<int>(menu, "showingLeaderBoard"));
+            Assert.True(GameFixture.Field<bool>(menu, "idle"));
 
             Press(Keys.Space);
             fixture.Tick(STEP);
@@ -225,7 +212,7 @@ namespace SpeedTheGame.Tests
             Press(Keys.S);
             Press(Keys.Enter);
             fixture.Tick(STEP, 2);
-            Assert.Empty(Get<SelectionMenuControl>(menu, "lobbyListControl").Items);
+            Assert.Empty(GameFixture.Field<SelectionMenuControl>(menu, "lobbyListControl").Items);
             Assert.False(NetworkManagerBase.Singleton.IsConnected);
             fixture.Frames(1);
             Press(Keys.Escape);
