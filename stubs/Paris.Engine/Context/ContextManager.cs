@@ -129,11 +129,7 @@ namespace Paris.Engine.Context
 
         static Type FindType(string name)
         {
-            Type type = Type.GetType(name);
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                type = type ?? assembly.GetType(name) ?? Array.Find(assembly.GetTypes(), t => t.Name == name);
-            }
+            Type type = Type.GetType(name) ?? GameObjectPoolManager.FindType(name, typeof(Context));
             if (type == null)
             {
                 throw new ArgumentException("No context type named " + name);

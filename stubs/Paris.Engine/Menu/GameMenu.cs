@@ -2,9 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text.Json;
-using System.Text.Json.Serialization;
 using Microsoft.Xna.Framework;
 using Paris.Engine.Controller;
 using Paris.Engine.Menu.Control;
@@ -17,12 +15,6 @@ namespace Paris.Engine.Context
     /// </summary>
     public class GameMenu
     {
-        private static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions
-        {
-            IncludeFields = true,
-            Converters = { new JsonStringEnumConverter() },
-        };
-
         /// <summary>Top-level objects; each one's Children are shown and hidden with it.</summary>
         public List<MenuObject> ObjectList { get; set; } = new List<MenuObject>();
 
@@ -45,41 +37,20 @@ namespace Paris.Engine.Context
             return menu;
         }
 
+        /// <summary>A menu object of the named type, with the other keys as its properties and its Children nested.</summary>
         private static MenuObject CreateObject(JsonElement element)
         {
-            Type type = FindType(element.GetProperty("Type").GetString());
+            Type type = GameObjectPoolManager.FindType(element.GetProperty("Type").GetString(), typeof(MenuObject));
             MenuObject obj = (MenuObject)Activator.CreateInstance(type, true);
-            foreach (JsonProperty property in element.EnumerateObject())
+            GameObjectPoolManager.Apply(obj, element);
+            if (element.TryGetProperty("Children", out JsonElement children))
             {
-                if (property.Name == "Type")
+                foreach (JsonElement child in children.EnumerateArray())
                 {
-                    continue;
+                    obj.Children.Add(CreateObject(child));
                 }
-                if (property.Name == "Children")
-                {
-                    foreach (JsonElement child in property.Value.EnumerateArray())
-                    {
-                        obj.Children.Add(CreateObject(child));
-                    }
-                    continue;
-                }
-                PropertyInfo info = type.GetProperty(property.Name);
-                info.SetValue(obj, property.Value.Deserialize(info.PropertyType, JSON_OPTIONS));
             }
             return obj;
-        }
-
-        private static Type FindType(string name)
-        {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type type = assembly.GetType(name);
-                if (type != null)
-                {
-                    return type;
-                }
-            }
-            throw new TypeLoadException("Menu object type not found: " + name);
         }
 
         private static MenuObject Find(List<MenuObject> list, string name)

@@ -15,7 +15,7 @@ namespace Paris.Engine
         public bool Selected { get; set; }
 
         /// <summary>Objects shown and hidden with this one (nested in the layout).</summary>
-        public List<MenuObject> Children { get; set; } = new List<MenuObject>();
+        public List<MenuObject> Children { get; } = new List<MenuObject>();
 
         public virtual Vector3 Position
         {

@@ -117,7 +117,7 @@ namespace Paris.Engine
                     return Create(doc.RootElement);
                 }
             }
-            Type type = FindType(template.Substring(template.LastIndexOfAny(new[] { '\\', '/' }) + 1));
+            Type type = FindType(template.Substring(template.LastIndexOfAny(new[] { '\\', '/' }) + 1), typeof(GameObject2d));
             return type == null ? null : (GameObject2d)Activator.CreateInstance(type);
         }
 
@@ -129,7 +129,7 @@ namespace Paris.Engine
             {
                 obj = CreateFromTemplate(template.GetString());
             }
-            else if (data.TryGetProperty("Type", out JsonElement typeName) && FindType(typeName.GetString()) is Type type)
+            else if (data.TryGetProperty("Type", out JsonElement typeName) && FindType(typeName.GetString(), typeof(GameObject2d)) is Type type)
             {
                 obj = (GameObject2d)Activator.CreateInstance(type);
             }
@@ -157,13 +157,14 @@ namespace Paris.Engine
             }
         }
 
-        private static Type FindType(string name)
+        /// <summary>The loaded type of that full or plain name deriving from baseType (game types live in the game library).</summary>
+        internal static Type FindType(string name, Type baseType)
         {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 foreach (Type type in assembly.GetTypes())
                 {
-                    if ((type.FullName == name || type.Name == name) && typeof(GameObject2d).IsAssignableFrom(type))
+                    if ((type.FullName == name || type.Name == name) && baseType.IsAssignableFrom(type))
                     {
                         return type;
                     }
