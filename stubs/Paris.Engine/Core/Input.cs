@@ -288,10 +288,7 @@ namespace Paris.System.Input
                 {
                     return stick;
                 }
-                return Dir(IsButtonPressed(pad, Buttons.DPadUp) || IsButtonPressed(pad, Buttons.LeftThumbstickUp),
-                    IsButtonPressed(pad, Buttons.DPadDown) || IsButtonPressed(pad, Buttons.LeftThumbstickDown),
-                    IsButtonPressed(pad, Buttons.DPadLeft) || IsButtonPressed(pad, Buttons.LeftThumbstickLeft),
-                    IsButtonPressed(pad, Buttons.DPadRight) || IsButtonPressed(pad, Buttons.LeftThumbstickRight));
+                return PadDirection(pad, IsButtonPressed);
             }
             if (i_type == ParisInputType.Keyboard)
             {
@@ -307,10 +304,7 @@ namespace Paris.System.Input
             int pad = PadIndex(i_type);
             if (pad >= 0)
             {
-                return Dir(IsButtonJustPressed(pad, Buttons.DPadUp) || IsButtonJustPressed(pad, Buttons.LeftThumbstickUp),
-                    IsButtonJustPressed(pad, Buttons.DPadDown) || IsButtonJustPressed(pad, Buttons.LeftThumbstickDown),
-                    IsButtonJustPressed(pad, Buttons.DPadLeft) || IsButtonJustPressed(pad, Buttons.LeftThumbstickLeft),
-                    IsButtonJustPressed(pad, Buttons.DPadRight) || IsButtonJustPressed(pad, Buttons.LeftThumbstickRight));
+                return PadDirection(pad, IsButtonJustPressed);
             }
             if (i_type == ParisInputType.Keyboard)
             {
@@ -393,6 +387,15 @@ namespace Paris.System.Input
         private static int PadIndex(ParisInputType i_type)
         {
             return (i_type >= ParisInputType.Controller0 && i_type <= ParisInputType.Controller3) ? (int)i_type : -1;
+        }
+
+        /// <summary>The d-pad or left stick of a pad as read by the given test (pressed, or just pressed).</summary>
+        private static Vector2 PadDirection(int i_iPad, Func<int, Buttons, bool> i_pressed)
+        {
+            return Dir(i_pressed(i_iPad, Buttons.DPadUp) || i_pressed(i_iPad, Buttons.LeftThumbstickUp),
+                i_pressed(i_iPad, Buttons.DPadDown) || i_pressed(i_iPad, Buttons.LeftThumbstickDown),
+                i_pressed(i_iPad, Buttons.DPadLeft) || i_pressed(i_iPad, Buttons.LeftThumbstickLeft),
+                i_pressed(i_iPad, Buttons.DPadRight) || i_pressed(i_iPad, Buttons.LeftThumbstickRight));
         }
 
         private static Vector2 Dir(bool i_bUp, bool i_bDown, bool i_bLeft, bool i_bRight)
