@@ -30,7 +30,6 @@ namespace Paris.Engine.Context
         /// <summary>Load contexts on a worker thread; this stand-in always loads them on the game thread.</summary>
         public static bool ThreadedLoad { get; set; }
 
-        protected Microsoft.Xna.Framework.Game game;
         string pendingContext;
         float switchFadeTime;
         float fadeTime;
@@ -39,7 +38,6 @@ namespace Paris.Engine.Context
 
         public ContextManager(Microsoft.Xna.Framework.Game game)
         {
-            this.game = game;
             Singleton = this;
         }
 
@@ -127,20 +125,12 @@ namespace Paris.Engine.Context
             }
         }
 
-        static Type FindType(string name)
-        {
-            Type type = Type.GetType(name) ?? GameObjectPoolManager.FindType(name, typeof(Context));
-            if (type == null)
-            {
-                throw new ArgumentException("No context type named " + name);
-            }
-            return type;
-        }
-
         /// <summary>Creates the context that a switch names.</summary>
         protected virtual Context CreateContext(string name)
         {
-            return (Context)Activator.CreateInstance(FindType(name));
+            Type type = Type.GetType(name) ?? GameObjectPoolManager.FindType(name, typeof(Context))
+                ?? throw new ArgumentException("No context type named " + name);
+            return (Context)Activator.CreateInstance(type);
         }
 
         public virtual void Tick(float deltaTime)

@@ -1,4 +1,4 @@
-// Stand-in for the missing Paris engine: DateHelper (time without a time server) and GameRecorder (counts recorded time and frames).
+// Stand-in for the missing Paris engine: DateHelper (time without a time server) and GameRecorder (records nothing).
 using System;
 
 namespace Paris.Engine
@@ -17,13 +17,8 @@ namespace Paris.Engine.Input
 {
     public class GameRecorder
     {
-        private float mTime;
-        private int mFrame;
-
         public void Tick(float i_fDeltaTime)
         {
-            mTime += i_fDeltaTime;
-            mFrame++;
         }
     }
 }

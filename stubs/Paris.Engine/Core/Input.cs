@@ -27,11 +27,7 @@ namespace Paris.System.Input
     /// <summary>Control schemes: one per pad; Count is the first input type after the pads (the keyboard).</summary>
     public enum ControllerSchemeNames
     {
-        Pad0,
-        Pad1,
-        Pad2,
-        Pad3,
-        Count,
+        Count = 4,
     }
 
     /// <summary>Game actions a KeyboardConfig maps; the game declares them (GameKeysData.GameKeys) and casts.</summary>

@@ -5,9 +5,6 @@ namespace Microsoft.Xna.Framework.Audio
 {
     public class OpenALInitException : Exception
     {
-        public OpenALInitException(string i_message) : base(i_message)
-        {
-        }
     }
 }
 
@@ -16,10 +13,5 @@ namespace Microsoft.Xna.Framework.Graphics
     public class MonoGameUnsupportedGLExtension : Exception
     {
         public string ExtensionName { get; set; }
-
-        public MonoGameUnsupportedGLExtension(string i_extensionName) : base("Unsupported OpenGL extension " + i_extensionName)
-        {
-            ExtensionName = i_extensionName;
-        }
     }
 }

@@ -3,22 +3,15 @@ namespace Microsoft.Xna.Framework.Utilities
 {
     public interface ILogger
     {
-        void Trace(string format, params object[] args);
         void Debug(string format, params object[] args);
         void Info(string format, params object[] args);
         void Warn(string format, params object[] args);
-        void Error(string format, params object[] args);
     }
 
     public static class Logger
     {
         /// <summary>The logger the fork writes to (the game sets it; spelling as the game uses it).</summary>
         public static ILogger LoggerIntance { get; set; }
-
-        public static void Trace(string format, params object[] args)
-        {
-            LoggerIntance?.Trace(format, args);
-        }
 
         public static void Debug(string format, params object[] args)
         {
@@ -33,11 +26,6 @@ namespace Microsoft.Xna.Framework.Utilities
         public static void Warn(string format, params object[] args)
         {
             LoggerIntance?.Warn(format, args);
-        }
-
-        public static void Error(string format, params object[] args)
-        {
-            LoggerIntance?.Error(format, args);
         }
     }
 }

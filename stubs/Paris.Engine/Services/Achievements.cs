@@ -14,9 +14,7 @@ namespace Paris.Engine.System.Achievements
 
         public int NameID { get; set; }
         public int DescriptionID { get; set; }
-        public int Points { get; set; }
         public string IconPath { get; set; }
-        public string Id { get; set; }
 
         public string Name => LocManager.Singleton.GetString(NameID);
         public string Description => LocManager.Singleton.GetString(DescriptionID);
@@ -58,7 +56,7 @@ namespace Paris.Engine.System.Achievements
 
         public void Add(int i_nameId, int i_descriptionId, int i_points, string i_icon, string i_id)
         {
-            Achievements.Add(new Achievement { NameID = i_nameId, DescriptionID = i_descriptionId, Points = i_points, IconPath = i_icon, Id = i_id });
+            Achievements.Add(new Achievement { NameID = i_nameId, DescriptionID = i_descriptionId, IconPath = i_icon });
         }
 
         public void Init(int i_slotCount)

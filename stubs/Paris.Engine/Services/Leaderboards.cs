@@ -128,13 +128,8 @@ namespace Paris.Engine.System.Leaderboards
 
     public class LeaderboardManager : LeaderboardManagerBase
     {
-        public string AppId { get; private set; }
-        public string Secret { get; private set; }
-
         public void Init(string i_appId, string i_secret)
         {
-            AppId = i_appId;
-            Secret = i_secret;
         }
 
         public void Add(Leaderboard i_leaderboard)

@@ -31,10 +31,6 @@ namespace Paris.Engine.System.Networking
         public virtual void Write(BinaryWriter i_writer, MessageInfo i_info)
         {
         }
-
-        public virtual void Read(BinaryReader i_reader)
-        {
-        }
     }
 
     public class PacketMan
@@ -56,15 +52,6 @@ namespace Paris.Engine.System.Networking
             if (i_type >= (byte)ParisPacket.Count)
             {
                 GamePackets[i_type - (byte)ParisPacket.Count].Write(writer, i_info);
-            }
-        }
-
-        public void Read(BinaryReader i_reader)
-        {
-            byte type = i_reader.ReadByte();
-            if (type >= (byte)ParisPacket.Count)
-            {
-                GamePackets[type - (byte)ParisPacket.Count].Read(i_reader);
             }
         }
     }

@@ -35,17 +35,14 @@ namespace Paris.Engine.System
     {
         public class Purchase
         {
-            public string Name;
-            public int Type;
             public string Id;
-            public bool Purchased; // no store here: only a test sets it
         }
 
         public List<Purchase> Purchases { get; } = new List<Purchase>();
 
         public void AddIAP(string i_name, int i_type, string i_id)
         {
-            Purchases.Add(new Purchase { Name = i_name, Type = i_type, Id = i_id });
+            Purchases.Add(new Purchase { Id = i_id });
         }
 
         public void Init()

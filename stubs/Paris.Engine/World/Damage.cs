@@ -41,13 +41,8 @@ namespace Paris.Damage
 
     public class DamageExtraInfo : MessageExtraInfo
     {
-        public DamageInfo Info { get; set; }
-        public Actor2d Victim { get; set; }
-
         public DamageExtraInfo(DamageInfo info, Actor2d victim)
         {
-            Info = info;
-            Victim = victim;
         }
     }
 }

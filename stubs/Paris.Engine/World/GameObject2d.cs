@@ -201,24 +201,16 @@ namespace Paris.Engine
             EntityOnly,
         }
 
-        public PropertyScope Scope { get; private set; }
-
         public GameObjectAttributes(PropertyScope scope)
         {
-            Scope = scope;
         }
     }
 
     /// <summary>Editor file picker of a property: folder and filter.</summary>
     public class FilePath : Attribute
     {
-        public string Folder { get; private set; }
-        public string Filter { get; private set; }
-
         public FilePath(string folder, string filter)
         {
-            Folder = folder;
-            Filter = filter;
         }
     }
 

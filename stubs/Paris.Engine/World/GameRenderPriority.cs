@@ -8,11 +8,9 @@ namespace Paris.Engine
     {
         public enum GamePriority
         {
-            Background,
             ActorsMain,
             VFX_4,
             BigExplosionFX,
-            Count
         }
     }
 }

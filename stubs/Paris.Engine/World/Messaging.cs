@@ -18,18 +18,11 @@ namespace Paris.Engine.Messaging
         }
     }
 
-    /// <summary>A message as sent over the network: who sent it, its type and its extra info.</summary>
+    /// <summary>A message as sent over the network (there are no peers to read it here).</summary>
     public class MessageInfo
     {
-        public ParisObject Sender { get; set; }
-        public MessageExtraInfo ExtraInfo { get; set; }
-        public int MessageType { get; set; }
-
         public MessageInfo(ParisObject sender, MessageExtraInfo extraInfo, int messageType)
         {
-            Sender = sender;
-            ExtraInfo = extraInfo;
-            MessageType = messageType;
         }
     }
 

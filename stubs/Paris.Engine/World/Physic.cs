@@ -160,8 +160,6 @@ namespace Paris.Engine.Physic
     {
         public Vector2 Start { get; set; }
         public Vector2 End { get; set; }
-        public DirectionTests Directions { get; set; }
-        public PlayfieldMask PlayfieldMask { get; set; }
         public CollisionMask CollideWith { get; set; }
         public bool IgnoreFallThru { get; set; } = true;
 
@@ -169,8 +167,6 @@ namespace Paris.Engine.Physic
         {
             Start = start;
             End = end;
-            Directions = directions;
-            PlayfieldMask = playfieldMask;
             CollideWith = collideWith;
         }
 

@@ -216,15 +216,12 @@ namespace Paris.Engine.Scene
     {
         private float duration;
 
-        public Color Color { get; private set; } = Color.Transparent;
-
         /// <summary>0 = clear, 1 = fully the fade colour.</summary>
         public float Amount { get; private set; }
 
         public void StartFade(float duration, Color color)
         {
             this.duration = duration;
-            Color = color;
             Amount = duration <= 0 ? 1 : 0;
         }
 

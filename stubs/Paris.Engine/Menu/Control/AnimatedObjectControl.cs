@@ -11,14 +11,7 @@ namespace Paris.Engine.Menu.Control
         /// <summary>Animation set of the Animator (layout property).</summary>
         public string AnimationSetPath
         {
-            get { return Animator.AnimationSetPath; }
             set { Animator.AnimationSetPath = value; }
-        }
-
-        public int CurrentAnimation
-        {
-            get { return Animator.CurrentAnimation; }
-            set { Animator.CurrentAnimation = value; }
         }
 
         public override void Tick(float deltaTime)

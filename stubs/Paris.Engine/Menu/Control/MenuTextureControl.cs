@@ -8,18 +8,12 @@ namespace Paris.Engine.Menu.Control
 {
     public class MenuTextureControl : MenuObject
     {
-        private string texturePath;
         private Texture2D texture;
 
-        /// <summary>Texture path under Content; loaded when set.</summary>
+        /// <summary>Texture path under Content (layout property); loaded when set.</summary>
         public string TexturePath
         {
-            get { return texturePath; }
-            set
-            {
-                texturePath = value;
-                texture = ContextManager.Singleton.LoadContent<Texture2D>(value);
-            }
+            set { texture = ContextManager.Singleton.LoadContent<Texture2D>(value); }
         }
 
         /// <summary>Drawn size; zero draws the texture at its own size.</summary>
