@@ -1,5 +1,6 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Paris;
 using Paris.Damage;
 using Paris.Engine;
@@ -115,6 +116,20 @@ namespace SpeedTheGame.Tests
             Assert.True(sandra.IsDying);
             Assert.Equal(Events.Thug, thug.GetEvent());
             Assert.Equal(Events.Count, new NPC { NPCT = NPC.NPCType.Camera }.GetEvent());
+        }
+
+        [Fact]
+        public void PlayerTouchingAnNpcCallingForActionStartsItsEventWithTheActionButton()
+        {
+            Player player = ((PlayerSpawner)Scene2d.Active.PlayerSpawner).Players[0];
+            NPC worker = Place(new NPC { NPCT = NPC.NPCType.Worker, CollisionBox = new Rectangle(-8, -32, 16, 32) }, player.Position.X, player.Position.Y);
+            GameInfo.Singleton.Fuel = 30;
+            fixture.Tick(0.5f, 40); // the opening instructions play out (5 lines of 3 s) while the worker calls
+            Assert.True(worker.IsReadyForAction());
+            GameFixture.Hold(new[] { Keys.J }); // the "[x] Action" button: Talk (J, pad X)
+            fixture.Tick(0.01f);
+            GameFixture.Hold(new Keys[0]);
+            Assert.Equal(Events.Worker, GameFixture.Field<Events>(Scene2d.Active.HUD, "m_currentEvent"));
         }
 
         [Fact]

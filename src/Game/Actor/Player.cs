@@ -160,7 +160,7 @@ namespace Paris.Game.Actor
                 }
                 else
                 {
-                    if (HasNPCAction && this.controller.Hookshot(false))
+                    if (HasNPCAction && this.controller.Talk())
                     {
                         MainHUD hud = (MainHUD)Scene2d.Active.HUD;
                         hud.StartEvent(this.npcConnection.GetEvent(), npcConnection);
