@@ -119,7 +119,7 @@ namespace SpeedTheGame.Tests
         }
 
         [Fact]
-        public void BootRegistersServicesSavesAndPurchases()
+        public void BootRegistersServicesSavesAndUnboughtPurchases()
         {
             Assert.Equal(LeaderboardData.LEADERBOARDINFO.Select(b => b.key), LeaderboardManagerBase.Singleton.Leaderboards.Select(b => b.Key));
             Assert.Equal(GameStats.GAMESTAT_INFO.Length, StatsManagerBase.Singleton.Stats.Count);
@@ -128,6 +128,7 @@ namespace SpeedTheGame.Tests
             Assert.Equal(13, SaveSystemBase.Singleton.Saves.Count); // settings, then 4 players x 3 slots
             InAppPurchaseManager purchases = (InAppPurchaseManager)InAppPurchaseManagerBase.Singleton;
             Assert.Equal(IAPData.IAP_INFO.Select(i => i.id), purchases.Purchases.Select(p => p.Id));
+            Assert.All(purchases.Purchases, p => Assert.False(p.Purchased));
         }
     }
 }

@@ -36,6 +36,7 @@ namespace Paris.Engine.System
         public class Purchase
         {
             public string Id;
+            public bool Purchased; // no store here: never bought, unless a test's own call sets it
         }
 
         public List<Purchase> Purchases { get; } = new List<Purchase>();
