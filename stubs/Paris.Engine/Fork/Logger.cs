@@ -6,6 +6,8 @@ namespace Microsoft.Xna.Framework.Utilities
         void Debug(string format, params object[] args);
         void Info(string format, params object[] args);
         void Warn(string format, params object[] args);
+        void Error(string format, params object[] args);
+        void Trace(string format, params object[] args);
     }
 
     public static class Logger
