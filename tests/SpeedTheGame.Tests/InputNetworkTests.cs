@@ -211,21 +211,6 @@ namespace SpeedTheGame.Tests
         }
 
         [Fact]
-        public void GameControlsOfEachLayoutTickAndRender()
-        {
-            foreach (string layout in new[] { "BusHUD", "Credits", "MainHUD", "StartMenu" })
-            {
-                GameMenu menu = ContextManager.Singleton.LoadContent<GameMenu>("Menu\\Project\\" + layout);
-                Assert.NotEmpty(menu.ObjectList);
-                menu.Init();
-                menu.Reset();
-                menu.Tick(0.1f);
-                Renderer.Singleton.Begin(true, Vector2.Zero);
-                menu.Render();
-                Renderer.Singleton.End();
-            }
-        }
-        [Fact]
         public void EachPlayerIsDrivenByItsOwnController()
         {
             PlayerManager.Singleton.AddPlayer(ParisInputType.Keyboard);

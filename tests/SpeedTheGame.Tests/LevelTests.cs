@@ -54,6 +54,14 @@ namespace SpeedTheGame.Tests
             GameFixture.Hold(new Keys[0]);
         }
 
+        /// <summary>The game screen as last drawn.</summary>
+        static Color[] Screen()
+        {
+            Color[] pixels = new Color[480 * 270];
+            GameFixture.Field<RenderTarget2D>(Renderer.Singleton, "screen").GetData(pixels);
+            return pixels;
+        }
+
         TerminusContext Level()
         {
             TerminusContext level = (TerminusContext)fixture.SwitchTo("Paris.Game.TerminusContext");
@@ -83,9 +91,14 @@ namespace SpeedTheGame.Tests
             fixture.Tick(0.01f);
             Assert.False(HudObject("FuelLight").Visible);
 
-            Scene2d.Active.GetGameObjectsOfType<Bus>().Single().Crash(100);
+            Bus bus = Scene2d.Active.GetGameObjectsOfType<Bus>().Single();
+            fixture.Frames(1); // the game catches up on the real time since its last frame
+            bus.Crash(100);
             fixture.Tick(0.01f);
-            Assert.NotEqual(Vector2.Zero, Hud.AttachedCam.ShakeOffset);
+            fixture.Frames(1);
+            int corner = Array.IndexOf(Screen(), Color.Gold); // the bus's box, drawn moved by the shake
+            Vector2 shaken = new Vector2((int)bus.Position.X, (int)bus.Position.Y - 12) + Hud.AttachedCam.ShakeOffset;
+            Assert.InRange(Vector2.Distance(new Vector2(corner % 480, corner / 480), shaken), 0f, 1f);
         }
 
         [Fact]
@@ -197,8 +210,7 @@ namespace SpeedTheGame.Tests
                 GameInfo.Singleton.Speed = speed;
                 GameInfo.Singleton.Fuel = fuel;
                 fixture.Frames(1); // the bus runs one frame: speed and fuel move a little
-                Color[] pixels = new Color[480 * 270];
-                GameFixture.Field<RenderTarget2D>(Renderer.Singleton, "screen").GetData(pixels);
+                Color[] pixels = Screen();
                 bool Orange(Vector2 dial, float angle, float length)
                 {
                     Vector2 p = dial + length * new Vector2(MathF.Cos(MathHelper.ToRadians(angle)), MathF.Sin(MathHelper.ToRadians(angle)));

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Paris;
 using Paris.Engine.Audio;
 using Paris.Engine.Context;
@@ -30,19 +31,17 @@ namespace SpeedTheGame.Tests
         }
 
         [Fact]
-        public void LogoScreenLeadsToTitleScreen()
+        public void LogoTitleStartKeyThenIntroSlidesOnTheirTimerThenTheLevel()
         {
             fixture.SwitchTo("Paris.Game.Menu.LogoScreen");
             Assert.IsType<LogoScreen>(ContextManager.Singleton.CurrentContext);
             fixture.Tick(0.1f, 90);
             Assert.IsType<TitleScreen>(ContextManager.Singleton.CurrentContext);
-        }
-
-        [Fact]
-        public void IntroSlidesFollowOnTheirTimerThenTheLevel()
-        {
-            CutsceneMenu.DoIntro = true;
-            fixture.SwitchTo(typeof(CutsceneMenu).AssemblyQualifiedName);
+            GameFixture.Hold(new[] { Keys.Enter }); // the keyboard's Start key
+            fixture.Tick(0.1f);
+            GameFixture.Hold(new Keys[0]);
+            fixture.Tick(0.1f, 12); // the 1 s fade out, then the switch
+            Assert.IsType<CutsceneMenu>(ContextManager.Singleton.CurrentContext);
             fixture.Tick(0.1f, 210); // three slides of 1 s fade in, 5 s, 1 s fade out
             Assert.IsType<CutsceneMenu>(ContextManager.Singleton.CurrentContext);
             fixture.Tick(0.1f, 90);
@@ -119,7 +118,7 @@ namespace SpeedTheGame.Tests
         }
 
         [Fact]
-        public void BootRegistersServicesSavesAndUnboughtPurchases()
+        public void BootRegistersServicesSavesAndPurchases()
         {
             Assert.Equal(LeaderboardData.LEADERBOARDINFO.Select(b => b.key), LeaderboardManagerBase.Singleton.Leaderboards.Select(b => b.Key));
             Assert.Equal(GameStats.GAMESTAT_INFO.Length, StatsManagerBase.Singleton.Stats.Count);
@@ -128,7 +127,6 @@ namespace SpeedTheGame.Tests
             Assert.Equal(13, SaveSystemBase.Singleton.Saves.Count); // settings, then 4 players x 3 slots
             InAppPurchaseManager purchases = (InAppPurchaseManager)InAppPurchaseManagerBase.Singleton;
             Assert.Equal(IAPData.IAP_INFO.Select(i => i.id), purchases.Purchases.Select(p => p.Id));
-            Assert.All(purchases.Purchases, p => Assert.False(p.Purchased));
         }
     }
 }

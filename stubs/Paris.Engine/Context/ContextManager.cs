@@ -172,7 +172,7 @@ namespace Paris.Engine.Context
             {
                 alpha = 1f - alpha;
             }
-            renderer.DrawBox(screen, fadeColor * alpha);
+            renderer.DrawBox(screen, new Color(fadeColor, alpha));
         }
     }
 }

@@ -122,8 +122,21 @@ namespace Paris.Engine.Graphics
             {
                 game.GraphicsDevice.Clear(Color.Black);
             }
-            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, null, null,
+            StartBatch(offset);
+        }
+
+        /// <summary>The game's colours are not premultiplied: a colour's alpha is its opacity.</summary>
+        void StartBatch(Vector2 offset)
+        {
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp, null, null, null,
                 Matrix.CreateTranslation(offset.X, offset.Y, 0));
+        }
+
+        /// <summary>Draws what follows moved by offset (game pixels), in place of Begin's offset.</summary>
+        public void SetOffset(Vector2 offset)
+        {
+            spriteBatch.End();
+            StartBatch(offset);
         }
 
         public void End()

@@ -33,10 +33,10 @@ namespace Paris.Engine.System
 
     public class InAppPurchaseManager : InAppPurchaseManagerBase
     {
+        /// <summary>A purchase the game offers; there is no store here, so none is ever bought.</summary>
         public class Purchase
         {
             public string Id;
-            public bool Purchased; // no store here: never bought, unless a test's own call sets it
         }
 
         public List<Purchase> Purchases { get; } = new List<Purchase>();

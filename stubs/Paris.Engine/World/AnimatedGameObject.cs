@@ -8,11 +8,6 @@ namespace Paris.Engine.GameObject
     {
         public AnimatedObject2d Animator { get; } = new AnimatedObject2d();
 
-        /// <summary>The localisation manager, as game objects name it (LocManager.Singleton, LocManager.Language).</summary>
-        protected class LocManager : Graphics.LocManager
-        {
-        }
-
         /// <summary>The boxes change with the frames.</summary>
         public virtual bool HasDynamicBoxes
         {

@@ -142,14 +142,17 @@ namespace Paris.Engine.Scene
             DmgDisplay.Tick(deltaTime);
         }
 
-        /// <summary>Draw the active objects by render priority, then the damage numbers.</summary>
+        /// <summary>Draw the active objects by render priority, then the damage numbers, moved by the camera's shake.</summary>
         public void Render()
         {
+            GameCamera2d camera = CurrentCamera;
+            Renderer.Singleton.SetOffset(camera == null ? Vector2.Zero : camera.ShakeOffset);
             foreach (GameObject2d obj in Objects().Where(o => o.Active).OrderBy(o => o.GetRenderPriority()))
             {
                 obj.Render();
             }
             DmgDisplay.Render();
+            Renderer.Singleton.SetOffset(Vector2.Zero);
         }
 
         /// <summary>Shake the active cameras that are within range of position.</summary>

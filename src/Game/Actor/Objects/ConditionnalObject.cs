@@ -1,4 +1,5 @@
 using Paris.Engine.Context;
+using Paris.Engine.Graphics;
 using Paris.Engine.Graphics.Animations;
 using Paris.Engine.Graphics.Playfield;
 using Paris.Engine.Scene;

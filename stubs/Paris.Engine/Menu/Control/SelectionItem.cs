@@ -19,8 +19,14 @@ namespace Paris.Engine.Menu.Control
         {
         }
 
+        /// <summary>Marks the selected item with a box to the left of its position; derived items draw the rest.</summary>
         public virtual void Render(Vector2 i_vPos, bool i_bSelected, bool i_bCentered)
         {
+            if (i_bSelected)
+            {
+                Vector2 pos = i_vPos + Position2D;
+                Graphics.Renderer.Singleton.DrawBox(new Rectangle((int)pos.X - 10, (int)pos.Y + 1, 6, 6), Color.White);
+            }
         }
 
         public virtual void PressedLeft()
