@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Input;
 using Paris;
 using Paris.Engine;
 using Paris.Engine.Context;
-using Paris.Engine.Graphics;
 using Paris.Engine.Physic;
 using Paris.Engine.Scene;
 using Paris.Engine.System;
