@@ -24,7 +24,7 @@ namespace Paris
                 {
                     string scaleString = args[i].Substring("-scale=".Length);
 
-                    int l_iScale = Convert.ToInt32(scaleString);
+                    int.TryParse(scaleString, out int l_iScale);
 
                     if (l_iScale > 0)
                     {

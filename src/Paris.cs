@@ -151,6 +151,8 @@ namespace Paris
 
                 UninitPlatform();
             }
+
+            base.Dispose(disposing);
         }
 
         void Paris_Exiting(object sender, EventArgs e)

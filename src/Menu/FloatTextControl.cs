@@ -119,11 +119,11 @@ namespace Paris.Menu
 					break;
 			}
 
-            Vector2 nameSize = renderer.MeasureString((int)TextFont, value);
+            Vector2 nameSize = renderer.MeasureString((int)TextFont, value) * scale;
 
             FontData fontInfo = renderer.Fontmanager.GetFontInfo((int)TextFont);
 
-            Rectangle drawZone = new Rectangle((int)Position.X, (int)(Position.Y - nameSize.Y), (int)nameSize.X, (int)nameSize.Y);
+            Rectangle drawZone = new Rectangle((int)(Position.X + TextOffset.X), (int)(Position.Y + TextOffset.Y - nameSize.Y), (int)nameSize.X, (int)nameSize.Y);
 
             // Change position depending on alignement
             if (alignment == Renderer.Alignment.Center)

@@ -146,11 +146,11 @@ namespace Paris.Menu
             {
                 Color? forcedColor = r.ForcedTextColor;
                 r.ForcedTextColor = null;
-                r.DrawTextAligned((int)TextFont, Position2D + DropShadowOffset, s, Color.Black, TextAlignement);
+                r.DrawTextAligned((int)TextFont, Position2D + DropShadowOffset, s, Color.Black, TextAlignement, Scale);
                 r.ForcedTextColor = forcedColor;
             }
 
-            r.DrawTextAligned((int)TextFont, Position2D, s, TextColor, TextAlignement);
+            r.DrawTextAligned((int)TextFont, Position2D, s, TextColor, TextAlignement, Scale);
         }
     }
 }

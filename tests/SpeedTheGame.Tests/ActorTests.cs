@@ -276,6 +276,8 @@ namespace SpeedTheGame.Tests
             Assert.True(target.DoDamage(weapon, weapon.attackBoxDmgInfo));
             Assert.Equal(13, target.HP);
             Assert.Equal(0.04f, Scene2d.Active.PauseDuration);
+            weapon.Start(Vector2.UnitY, 7); // straight down: no sideways offset
+            Assert.Equal(100, weapon.Position.X);
         }
     }
 }

@@ -238,6 +238,12 @@ namespace SpeedTheGame.Tests
             Press(Keys.K);
             fixture.Tick(0.01f);
             Assert.Equal(1, GameFixture.Field<FSM>(menu, "fsm").CurrentState); // its page opens
+            Assert.Equal(Renderer.Singleton.MeasureString(2, "").Y, GameFixture.Field<ButtonDisplay>(menu, "buttonDisplay").MeasureDrawArea().Y);
+            MenuTextControl title = (MenuTextControl)GameFixture.Field<GameMenu>(menu, "menu").GetGameObjectByName("AchievementText");
+            title.Scale = 2;
+            fixture.Frames(1);
+            Assert.Equal(Color.White, Screen()[28 * 480 + title.GetSelectionZone().X]); // the title is drawn as wide as its zone
+            title.Scale = 1;
             Press(Keys.L);
             Press(Keys.S); // Help & Options: double-tap roll to Yes
             Press(Keys.K);

@@ -144,6 +144,9 @@ namespace SpeedTheGame.Tests
             object menu = fixture.SwitchTo("LeaderboardMenu");
             Assert.True(GameFixture.Field<bool>(menu, "idle"));
             fixture.Frames(1);
+            ((Context)menu).Uninit(); // opened again: the same arrows are drawn
+            ((Context)menu).Init();
+            fixture.Frames(1);
             Press(Keys.Escape);
             Assert.IsType<TitleScreen>(Leave());
         }

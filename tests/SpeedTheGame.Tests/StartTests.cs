@@ -77,7 +77,8 @@ namespace SpeedTheGame.Tests
         {
             ParamManager.ParseParams(new[] { "-scale=-2" });
             Assert.Equal(0, Renderer.ForcedScale);
-            Assert.Throws<FormatException>(() => ParamManager.ParseParams(new[] { "-scale=abc" }));
+            ParamManager.ParseParams(new[] { "-scale=abc" });
+            Assert.Equal(0, Renderer.ForcedScale);
         }
 
         [Fact]

@@ -372,7 +372,7 @@ namespace Paris.Game.Actor
                     {
                         --currentBounceCount;
 
-                        if (currentBounceCount == 0)
+                        if (currentBounceCount <= 0)
                         {
                             Animator.Paused = true;
                             isFlashing = true;

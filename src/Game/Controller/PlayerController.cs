@@ -191,7 +191,7 @@ namespace Paris.Game.Controller
 
         private const float DOUBLETAP_TIME = 0.1f;
         private int tributeCodeStep;
-        private bool initialized;
+        private static bool initialized;
 
         public PlayerController()
         {

@@ -105,6 +105,8 @@ namespace Paris.Game.Menu
             idle = false;
             changedFilter = false;
             movedUp = false;
+            selection = 0;
+            showingStart = 0;
             showingLeaderBoard = 0;
             nextLeaderboard = showingLeaderBoard;
             
@@ -119,6 +121,7 @@ namespace Paris.Game.Menu
             filterTextPos = LEADERBOARD_FILTER_BUTTON_POS + LEADERBOARD_FILTER_TEXTOFFSET;
             filterTextPos.X += filterButton.Width;
             selectionBar = ContextManager.Singleton.LoadContent<Texture2D>(LEADERBOARD_SELECTION_BAR);
+            arrow.Clear();
             for (int arrowInd = 0; arrowInd < LEADERBOARD_ARROWS.Length; arrowInd++)
             {
                 arrow.Add(ContextManager.Singleton.LoadContent<Texture2D>(LEADERBOARD_ARROWS[arrowInd]));

@@ -156,7 +156,7 @@ namespace Paris.Game.Actor.Objects
         // We adapt the zone for other diection here 
         public override Rectangle GetSelectionZone()
         {
-            Rectangle rect = ParisMath.Offset(base.GetVisibilityZone(), -this.Position);
+            Rectangle rect = ParisMath.Offset(base.GetSelectionZone(), -this.Position);
 
             return ParisMath.Offset(TurnRect(rect, this.Direction), this.Position);
         }

@@ -212,6 +212,7 @@ namespace Paris.Game.Actor.Objects
         {
             // Discrete direction setup
             i_vDir = ParisMath.Vector2FromAngle((float)Math.Round(ParisMath.Angle(i_vDir) / (float)(Math.PI / 4)) * (float)(Math.PI / 4));
+            i_vDir = new Vector2((float)Math.Round(i_vDir.X, 4), (float)Math.Round(i_vDir.Y, 4));
             if (i_vDir.X == 0) linkPos.X = 0;
                     
             // Start it

@@ -113,6 +113,7 @@ namespace Paris.Game.HUD.SubMenu
 		{
 			Vector2 parentOffset = confirmSelection.Position2D - confirmWindow.Position2D;
 			confirmWindow.Position2D = i_vNewPos;
+			confirmSelection.Position2D = i_vNewPos + parentOffset;
 		}
 
 		public virtual void Show(Player i_player)

@@ -71,7 +71,7 @@ namespace Paris.Game.Menu.Control
 
         Vector2 DrawInternal(bool i_bOffscreen)
         {
-            Vector2 cursor = new Vector2(0, 0);
+            Vector2 cursor = MENU_BUTTON_START;
             Renderer renderer = Renderer.Singleton;
 
             Vector2 position = MENU_BUTTON_START;
@@ -106,7 +106,7 @@ namespace Paris.Game.Menu.Control
                     position.X += MENU_BUTTON_OFFSET + textSize.X;
 
                     cursor.X = position.X;
-                    cursor.Y = Math.Max(cursor.Y, textSize.Y);
+                    cursor.Y = Math.Max(cursor.Y, position.Y + textSize.Y);
                 }
             }
 

@@ -141,7 +141,7 @@ namespace Paris.Game.Menu.Control
                     renderer.DrawText(FontType, v, defaultValue, Color.Black);
 
                 //Cursor
-                if (Selected && value.Length < MaxLength)
+                if (Selected && (MaxLength == 0 || value.Length < MaxLength))
                 {
                     v.X += renderer.MeasureString(FontType, value).X;
 
@@ -157,9 +157,9 @@ namespace Paris.Game.Menu.Control
             {
                 //Add letter
                 this.value += i_text;
-            }
 
-            ChangedValue();
+                ChangedValue();
+            }
         }
     }
 }
