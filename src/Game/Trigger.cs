@@ -47,10 +47,10 @@ namespace Paris.Game
         }
 
         /// <summary>Enable rect translated at object's position.</summary>
-        [Description("Zone to trigger"), GameObjectAttributes(GameObjectAttributes.PropertyScope.INSTANCE), Category("Instance")]
+        [Description("Zone to trigger"), GameObjectAttributes(GameObjectAttributes.PropertyScope.Instance), Category("Instance")]
         public virtual Rectangle Zone { get; set; }
 
-        [Category("Instance"), Description("Triggerable objects"), GameObjectAttributes(GameObjectAttributes.PropertyScope.INSTANCE)]
+        [Category("Instance"), Description("Triggerable objects"), GameObjectAttributes(GameObjectAttributes.PropertyScope.Instance)]
         public List<GameObject.GameObjectHandle> Targets { get; set; }
 
         /// <summary>Collision body component</summary>
@@ -76,7 +76,7 @@ namespace Paris.Game
             this.BodyComponent = new RigidBody(this, this.Zone);
             BodyComponent.CollisionType = CollisionMask.TRIGGER | CollisionMask.ENEMY | CollisionMask.HERO;
             BodyComponent.CollideWith = CollisionMask.VULNERABLE | CollisionMask.BULLET;
-            BodyComponent.CollideWithTiles = PlayfieldMask.NONE;
+            BodyComponent.CollideWithTiles = PlayfieldMask.None;
             BodyComponent.Position = Position;
             CleanupTargets();
             base.Init();

@@ -34,24 +34,24 @@ namespace Paris.Menu
         float scale = 1;
 
         [global::System.ComponentModel.Description("Draw text with this font.")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public FontData.FontType TextFont { get { return font; } set { font = value; } }
 
 
         [Description("Affects rendering of text")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public TextCase Case { get { return textCase; } set { textCase = value; } }
 
 
         [Description("Text color.")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public Color TextColor { get { return color; } set { color = value; } }
 
         [Description("Alignement of text.")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public Renderer.Alignment TextAlignement { get { return alignment; } set { alignment = value; } }
 
@@ -59,7 +59,7 @@ namespace Paris.Menu
         /// This loc id is used to format the float value.
         /// </summary>       
         [Description("Formating text.")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public LocID FormatLocID 
         { 
@@ -83,12 +83,12 @@ namespace Paris.Menu
         }
 
         [Description("Offset of drop shadow. (0,0 to have none)")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public Vector2 DropShadowOffset { get { return dropShadow; } set { dropShadow = value; } }
         
         [Description("Offset of text. (0,0 to have none)")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public Vector2 TextOffset { get { return textOffset; } set { textOffset = value; } }
 
@@ -99,7 +99,7 @@ namespace Paris.Menu
         public string StringValue { get { return floatString.StringValue; } set { floatString.StringValue = value; } }
 
         [Description("Scale of text. 1 = normal scale, 2 = double size, 0.5 = half, etc")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.InstanceOnly)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.OnlyInstance)]
         [global::System.ComponentModel.Category("Instance")]
         public float Scale { get { return scale; } set { scale = value; } }
 

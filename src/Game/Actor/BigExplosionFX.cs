@@ -309,7 +309,7 @@ namespace Paris.Game.Actor
                        ** *
                         ***
                     */
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
                     float distToO = new Vector3(25.0f, 25.0f, 0.0f).Length();
 
                     for (int i = 0; i < 4; i++)
@@ -328,7 +328,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -351,7 +351,7 @@ namespace Paris.Game.Actor
                     * *
                    * *
                 */
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
                     
 
                     for (int i = 0; i < 4; i++)
@@ -370,7 +370,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -393,7 +393,7 @@ namespace Paris.Game.Actor
                      * **
                       **
                 */
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     float distToO1 = new Vector2(EXPLOSION_A_WIDTH + 7, EXPLOSION_A_WIDTH + 7).Length();
 
@@ -424,7 +424,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -435,7 +435,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     for (int i = 0; i < 4; i++)
                     {
@@ -468,7 +468,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -479,7 +479,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     for (int i = 0; i < 4; i++)
                     {
@@ -510,7 +510,7 @@ namespace Paris.Game.Actor
                     }
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -521,7 +521,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
                     mCenterFXAnim = Animation.BloodBig;
 
                     float off = 30.0f;
@@ -546,7 +546,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -557,7 +557,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     for (int i = 0; i < 8; i++)
                     {
@@ -575,7 +575,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -586,7 +586,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
                     float deg = (ParisMath.FullCircle / 12);
 
                     int[] counts = { 9, 4, 3, 2, 3, 4, 8, 5, 8, 5, 9, 5 };
@@ -610,7 +610,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -621,7 +621,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     mExplosionVectors.Add(new ExplosionVector(Vector3.UnitY, 1, 20.0f, 40.0f, Animation.ExplosionBig) { FirstFrameSpawn = 0, RenderPriority = -1 / 1000.0f });
 
@@ -655,7 +655,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -666,7 +666,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     int count = 3;
                     for (int i = 0; i < count; i++)
@@ -710,7 +710,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -721,7 +721,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     for (int i = 0; i < 8; i++)
                     {
@@ -735,7 +735,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;
@@ -746,7 +746,7 @@ namespace Paris.Game.Actor
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Begin:
+                case FSM.StateStep.Enter:
 
                     mCenterFXAnim = Animation.ExplosionBigRed;
 
@@ -763,7 +763,7 @@ namespace Paris.Game.Actor
 
                     break;
 
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
 
                     PatternTick(deltaTime);
                     break;

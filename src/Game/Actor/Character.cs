@@ -755,7 +755,7 @@ namespace Paris.Game.Actor
                     {
                         break;
                     }
-                case FSM.StateStep.Execute: //executed on each call
+                case FSM.StateStep.Tick: //executed on each call
                     {
                         break;
                     }
@@ -763,7 +763,7 @@ namespace Paris.Game.Actor
                     {
                         break;
                     }
-                case FSM.StateStep.ChangePending:
+                case FSM.StateStep.Render:
                     {
                         break;
                     }
@@ -783,7 +783,7 @@ namespace Paris.Game.Actor
                     {
                         break;
                     }
-                case FSM.StateStep.Execute: //executed on each call
+                case FSM.StateStep.Tick: //executed on each call
                     {
                         break;
                     }
@@ -791,7 +791,7 @@ namespace Paris.Game.Actor
                     {
                         break;
                     }
-                case FSM.StateStep.ChangePending:
+                case FSM.StateStep.Render:
                     {
                         break;
                     }

@@ -138,7 +138,7 @@ namespace Paris.Game.Actor
                     Animator.CurrentAnimation = 0;
                     m_fLocalTimer = 0;
                     break;
-                case FSM.StateStep.Execute:
+                case FSM.StateStep.Tick:
                     m_fLocalTimer += i_fDeltaTime;
 
                     if( HasAction() )
@@ -159,7 +159,7 @@ namespace Paris.Game.Actor
                     m_exclaim.SetPosition( Position2D - new Vector2( 0, 38 ) );
                     m_fLocalTimer = 0;
                     break;
-                case FSM.StateStep.Execute:
+                case FSM.StateStep.Tick:
                     m_exclaim.Tick( i_fDeltaTime );
                     m_fLocalTimer += i_fDeltaTime;
                     if( m_fLocalTimer > 5f )
@@ -168,7 +168,7 @@ namespace Paris.Game.Actor
                         m_fLocalTimer = 0;
                     }
                     break;
-                case FSM.StateStep.ChangePending:
+                case FSM.StateStep.Render:
                     m_exclaim.Render( GetRenderPriority() );
                     break;
                 case FSM.StateStep.Exit:
@@ -194,8 +194,8 @@ namespace Paris.Game.Actor
             switch( i_stateStep )
             {
                 case FSM.StateStep.Enter:
-                case FSM.StateStep.Execute:
-                case FSM.StateStep.ChangePending:
+                case FSM.StateStep.Tick:
+                case FSM.StateStep.Render:
                     break;
                 case FSM.StateStep.Exit:
                     m_fDesiredTime = ( NPCT == NPCType.Thug ? 30 : 45 ) + ParisMath.GetRandom( 0, 15 );

@@ -179,7 +179,7 @@ namespace Paris.Game.Actor
             Renderer renderer = Renderer.Singleton;
             if (HasNPCAction)
             {
-                renderer.DrawTextAligned(2, this.Position2D + new Vector2(0, 16) , "|[x] Action", Color.White, Renderer.Alignment.CENTER_CENTER);
+                renderer.DrawTextAligned(2, this.Position2D + new Vector2(0, 16) , "|[x] Action", Color.White, Renderer.Alignment.Center);
             }
             
         }
@@ -199,7 +199,7 @@ namespace Paris.Game.Actor
             base.StateIdle(i_stateStep, i_fDeltaTime);
             switch (i_stateStep)
             {
-                case FSM.StateStep.TICK:
+                case FSM.StateStep.Tick:
                     {
                         Vector2 vDirection = this.controller.GetRightDirection();
 
@@ -209,9 +209,9 @@ namespace Paris.Game.Actor
                         }
                         break;
                     }
-                case FSM.StateStep.ENTER:
+                case FSM.StateStep.Enter:
                 case FSM.StateStep.INIT:
-                case FSM.StateStep.UNINIT:
+                case FSM.StateStep.Exit:
                     {
                         break;
                     }
@@ -229,7 +229,7 @@ namespace Paris.Game.Actor
         {
             switch (i_stateStep)
             {
-                case FSM.StateStep.TICK:
+                case FSM.StateStep.Tick:
                     {
                         Vector2 vDirection = Vector2.Zero;
                         if (HasControl)
@@ -250,7 +250,7 @@ namespace Paris.Game.Actor
                         }
                         break;
                     }
-                case FSM.StateStep.UNINIT:
+                case FSM.StateStep.Exit:
                     {
                         BodyComponent.Displacement.Speed = Vector3.Zero;
                         break;
@@ -267,12 +267,12 @@ namespace Paris.Game.Actor
             base.StateDead(i_stateStep, i_fDeltaTime);
             switch (i_stateStep)
             {
-                case FSM.StateStep.ENTER:
+                case FSM.StateStep.Enter:
                     {
                         this.m_fLocalTimer = 0.0f;
                         break;
                     }
-                case FSM.StateStep.TICK:
+                case FSM.StateStep.Tick:
                     {
                         m_fLocalTimer += i_fDeltaTime;
                         if (m_fLocalTimer > 0.2f)

@@ -32,7 +32,7 @@ namespace Paris.Game.Controller
 
 		public bool Select()
 		{
-			if (controllerType == ParisInputType.keyboard)
+			if (controllerType == ParisInputType.Keyboard)
 				return InputManager.Singleton.IsKeyJustPressed(Keys.Enter);
 			if ((int)controllerType >= 0 && (int)controllerType <= 3)
 				return
@@ -43,7 +43,7 @@ namespace Paris.Game.Controller
 
 		public bool Back()
 		{
-			if (controllerType == ParisInputType.keyboard)
+			if (controllerType == ParisInputType.Keyboard)
 				return InputManager.Singleton.IsKeyJustPressed(Keys.Escape);
 			if ((int)controllerType >= 0 && (int)controllerType <= 3)
 				return

@@ -402,7 +402,7 @@ namespace Paris.Game.Data
         public static readonly int[] SUBWEAPON_COSTS = { 2, 1, 1 };
 
         // Subweapon HUD
-        public static readonly ButtonRender.BRButtons[] SUBWEAPON_ITEMHUB = { ButtonRender.BRButtons.BUTTON_SELECT, ButtonRender.BRButtons.BUTTON_Y, ButtonRender.BRButtons.BUTTON_DPAD_LEFT };
+        public static readonly ButtonRender.BRButtons[] SUBWEAPON_ITEMHUB = { ButtonRender.BRButtons.BUTTON_SELECT, ButtonRender.BRButtons.Y, ButtonRender.BRButtons.BUTTON_DPAD_LEFT };
         public static readonly string[] SUBWEAPON_ITEMHUB_NAMES = { "Skull Buddy", "Projectile", "Spread Shot" };
 
         // Projectiles with the D-PAD

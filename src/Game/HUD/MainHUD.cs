@@ -169,7 +169,7 @@ namespace Paris.Game.HUD
         {
             switch (i_stateStep)
             {
-                case FSM.StateStep.Init:
+                case FSM.StateStep.Enter:
                     {
                         break;
                     }
@@ -177,7 +177,7 @@ namespace Paris.Game.HUD
                     {
                         break;
                     }
-                case FSM.StateStep.Step:
+                case FSM.StateStep.Tick:
                     {
                         break;
                     }
@@ -195,7 +195,7 @@ namespace Paris.Game.HUD
                     {
                         break;
                     }
-                case FSM.StateStep.Step:
+                case FSM.StateStep.Tick:
                     {
                         // Leave transition state
                         fsm.ChangeState((byte)States.Minigame);
@@ -214,7 +214,7 @@ namespace Paris.Game.HUD
                     {
                         break;
                     }
-                case FSM.StateStep.Init:
+                case FSM.StateStep.Enter:
                     {
                         m_minigames[m_currentMiniGame].Reset();
                         if (m_npc != null)
@@ -227,7 +227,7 @@ namespace Paris.Game.HUD
                     {
                         break;
                     }
-                case FSM.StateStep.Step:
+                case FSM.StateStep.Tick:
                     {
                         if (m_minigames[m_currentMiniGame].Tick(i_fDeltaTime))
                         {
@@ -277,14 +277,14 @@ namespace Paris.Game.HUD
                     {
                         break;
                     }
-                case FSM.StateStep.Init:
+                case FSM.StateStep.Enter:
                     {
                         m_currentEventLine = 0;
                         m_face.Visible = true;
                         SetEventLine();
                         break;
                     }
-                case FSM.StateStep.Step:
+                case FSM.StateStep.Tick:
                     {
                         m_fLocalTimer += i_fDeltaTime;
                         bool bAccept = false;

@@ -325,15 +325,15 @@ namespace Paris.Game.Menu
             titleColor.A = (byte)(255.0f * alpha);
 
             Renderer renderer = Renderer.Singleton;
-            renderer.DrawTextAligned(CREDITS_FONT, CREDITS_POS, "CREDITS", Color.White, Renderer.Alignment.Centered);
+            renderer.DrawTextAligned(CREDITS_FONT, CREDITS_POS, "CREDITS", Color.White, Renderer.Alignment.Center);
 
             Vector2 point = CATEGORY_POS;
-            renderer.DrawTextAligned(CREDITS_FONT, point, CreditsData.TEAM[currentNameCatefory].CategoryName, titleColor, Renderer.Alignment.Centered);
+            renderer.DrawTextAligned(CREDITS_FONT, point, CreditsData.TEAM[currentNameCatefory].CategoryName, titleColor, Renderer.Alignment.Center);
 
             foreach (var nameInfo in CreditsData.TEAM[currentNameCatefory].Info)
             {
                 point += NAME_OFFSET;
-                renderer.DrawTextAligned(CREDITS_FONT, point, nameInfo.Name, nameInfo.Title ? titleColor : nameColor, Renderer.Alignment.Centered);
+                renderer.DrawTextAligned(CREDITS_FONT, point, nameInfo.Name, nameInfo.Title ? titleColor : nameColor, Renderer.Alignment.Center);
             }
         }
         #endregion
@@ -347,7 +347,7 @@ namespace Paris.Game.Menu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Init:
+                case FSM.StateStep.Enter:
                     localTimer = FADE_DURATION;
                     break;
                 case FSM.StateStep.Tick:
@@ -367,7 +367,7 @@ namespace Paris.Game.Menu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Init:
+                case FSM.StateStep.Enter:
                     localTimer = IDLE_DURATION;
                     break;
                 case FSM.StateStep.Tick:
@@ -387,7 +387,7 @@ namespace Paris.Game.Menu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Init:
+                case FSM.StateStep.Enter:
                     localTimer = FADE_DURATION;
                     break;
                 case FSM.StateStep.Tick:

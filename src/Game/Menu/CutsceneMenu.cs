@@ -121,7 +121,7 @@ namespace Paris.Game.Menu
 
             ContextManager contextManager = ContextManager.Singleton;
 
-            if (contextManager.Fadestate == FadeState.NO_FADE)
+            if (contextManager.Fadestate == FadeState.Opaque)
             {
                 if (!startedSfx && sfx != null)
                 {
@@ -159,7 +159,7 @@ namespace Paris.Game.Menu
                     }
                 }
             }
-            else if (contextManager.Fadestate == FadeState.HALF_FADED)
+            else if (contextManager.Fadestate == FadeState.Transparent)
             {
                 LoadNextLogo();
                 contextManager.RequestFadeIn(1.0f);

@@ -247,9 +247,9 @@ namespace Paris.Game.Menu
         {
             base.Render();
             Renderer renderer = Renderer.Singleton;
-            renderer.DrawTextAligned(Fonts.Grobold, LEADERBOARD_LEADERBOARD_TITLE, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].Name, Color.White, Renderer.Alignment.ALIGN_HCENTER);
+            renderer.DrawTextAligned(Fonts.Grobold, LEADERBOARD_LEADERBOARD_TITLE, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].Name, Color.White, Renderer.Alignment.Center);
             renderer.DrawText(Fonts.Grobold, LEADERBOARD_LEADERBOARD_HEADER_GAMERTAG_POS, LocManager.Singleton.GetString(10), LEADERBOARD_HEADER_COLOR);
-            renderer.DrawTextAligned(Fonts.Grobold, LEADERBOARD_LEADERBOARD_HEADER_SCORE_POS, LocManager.Singleton.GetString(11), LEADERBOARD_HEADER_COLOR, Renderer.Alignment.ALIGN_RIGHT);
+            renderer.DrawTextAligned(Fonts.Grobold, LEADERBOARD_LEADERBOARD_HEADER_SCORE_POS, LocManager.Singleton.GetString(11), LEADERBOARD_HEADER_COLOR, Renderer.Alignment.Right);
             for (int arrowInd = 0; arrowInd < arrow.Count; arrowInd++)
             {
                 renderer.DrawTexture(arrow[arrowInd], Vector2.Zero, Vector2.Zero, LEADERBOARD_ARROWS_POS[arrowInd], Vector2.Zero, Color.White);
@@ -276,14 +276,14 @@ namespace Paris.Game.Menu
                         }
                         if (LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].HighScores[showingInd].rank >= 0)
                         {
-                            renderer.DrawTextAligned(Fonts.Grobold, scorePos, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].HighScores[showingInd].rank.ToString(), colorToUse, Renderer.Alignment.ALIGN_HCENTER);
+                            renderer.DrawTextAligned(Fonts.Grobold, scorePos, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].HighScores[showingInd].rank.ToString(), colorToUse, Renderer.Alignment.Center);
                         }
                         else
                         {
-                            renderer.DrawTextAligned(Fonts.Grobold, scorePos, (leaderboardManager.Leaderboards[(int)showingLeaderBoard].FetchedBaseRank + showingInd + 1).ToString(), colorToUse, Renderer.Alignment.ALIGN_HCENTER);
+                            renderer.DrawTextAligned(Fonts.Grobold, scorePos, (leaderboardManager.Leaderboards[(int)showingLeaderBoard].FetchedBaseRank + showingInd + 1).ToString(), colorToUse, Renderer.Alignment.Center);
                         }
                         renderer.DrawText(Fonts.Grobold, scorePos + LEADERBOARD_HIGHSCORE_GAMERTAG_OFFSET, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].HighScores[showingInd].name, colorToUse);
-                        renderer.DrawTextAligned(Fonts.Grobold, scorePos + LEADERBOARD_HIGHSCORE_SCORE_OFFSET, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].HighScores[showingInd].value.ToString(), colorToUse, Renderer.Alignment.ALIGN_RIGHT);
+                        renderer.DrawTextAligned(Fonts.Grobold, scorePos + LEADERBOARD_HIGHSCORE_SCORE_OFFSET, LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].HighScores[showingInd].value.ToString(), colorToUse, Renderer.Alignment.Right);
                         scorePos += LEADERBOARD_HIGHSCORE_OFFSET;
                     }
                 }
@@ -327,7 +327,7 @@ namespace Paris.Game.Menu
                 case FSM.StateStep.Enter:
                     LeaderboardManagerBase.Singleton.Refresh((int)showingLeaderBoard);
                     break;
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
                     if (!LeaderboardManagerBase.Singleton.Leaderboards[(int)showingLeaderBoard].Refreshing)
                     {
                         SelectUserSelection();
@@ -346,7 +346,7 @@ namespace Paris.Game.Menu
                 case FSM.StateStep.Enter:
                     idle = true;
                     break;
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
                     if (Renderer.Singleton.IsMouseVisible)
                     {
                         Vector2 mousePos = InputManager.Singleton.GetMousePosition();
@@ -430,7 +430,7 @@ namespace Paris.Game.Menu
                     selection = 0;
                     showingStart = 0;
                     break;
-                case FSM.StateStep.Update:
+                case FSM.StateStep.Tick:
                     if (!LeaderboardManagerBase.Singleton.Leaderboards[(int)nextLeaderboard].Refreshing)
                     {
                         fsm.ChangeState((byte)States.Idle);

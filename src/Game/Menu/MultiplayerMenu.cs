@@ -91,7 +91,7 @@ namespace Paris.Game.Menu {
                     this.lobbyListControl.Render();
                 } else {
                     Renderer.Singleton.DrawTextAligned(0, MULTIMENU_POS, "No Games Available",
-                        Color.Red, Renderer.Alignment.Middle);
+                        Color.Red, Renderer.Alignment.Center);
                 }
                 return;
             }
@@ -160,42 +160,42 @@ namespace Paris.Game.Menu {
         //--------------------------------------------------------------------------------
         public void StateMainMenu(FSM.StateStep stateStep, float deltaTime) {
             switch (stateStep) {
-            case FSM.StateStep.StateStep_Tick:
+            case FSM.StateStep.Tick:
                 this.menuControl.Tick(deltaTime);
                 break;
-            case FSM.StateStep.StateStep_Enter:
-            case FSM.StateStep.StateStep_Exit:
+            case FSM.StateStep.Enter:
+            case FSM.StateStep.Exit:
             default:
                 break;
             }
         }
         public void StateFindingGames(FSM.StateStep stateStep, float deltaTime) {
             switch (stateStep) {
-            case FSM.StateStep.StateStep_Enter:
+            case FSM.StateStep.Enter:
                 FillLobbyList();
                 break;
-            case FSM.StateStep.StateStep_Tick:
+            case FSM.StateStep.Tick:
                 if (NetworkManagerBase.Singleton.IsLobbyListReady()) {
                     AddItemsToLobbyList();
                     fsm.ChangeState((int)States.ChoseLobby);
                 }
                 break;
-            case FSM.StateStep.StateStep_Exit:
+            case FSM.StateStep.Exit:
             default:
                 break;
             }
         }
         public void StateChoseLobby(FSM.StateStep stateStep, float deltaTime) {
             switch (stateStep) {
-            case FSM.StateStep.StateStep_Tick:
+            case FSM.StateStep.Tick:
                 this.lobbyListControl.Tick(deltaTime);
                 if (NetworkManagerBase.Singleton.IsJoinGameReady()) {
                     ContextManager.Singleton.SwitchToContext(LOBBY_CONTEXT, MENU_TRANSITION_TIME, Color.Black);
                 }
                 
                 break;
-            case FSM.StateStep.StateStep_Enter:
-            case FSM.StateStep.StateStep_Exit:
+            case FSM.StateStep.Enter:
+            case FSM.StateStep.Exit:
             default:
                 break;
             }

@@ -86,7 +86,7 @@ namespace Paris.Game.Menu {
             R.DrawTexture(m_logoTxt, Vector2.Zero, Vector2.Zero, Vector2.Zero, Vector2.Zero, Color.White);
             if (!m_bBlinkedOut) {
                 R.DrawTextAligned((int)Language.Character.Regular_384, TITLESCREEN_PRESSSTART_POS,
-                    TITLESCREEN_PRESSSTART_TXT, new Color(40, 162, 177, 255), Renderer.Alignment.Middle);
+                    TITLESCREEN_PRESSSTART_TXT, new Color(40, 162, 177, 255), Renderer.Alignment.Center);
             }
         }
         private void PressedStart(ParisInputType i_inputType) {

@@ -4,14 +4,12 @@ using Microsoft.Xna.Framework;
 
 namespace Paris.Engine.Context
 {
-    /// <summary>Fade of the screen: Opaque/NO_FADE = the context shows, Transparent/HALF_FADED = the screen is all fade colour.</summary>
+    /// <summary>Fade of the screen: Opaque = the context shows, Transparent = the screen is all fade colour.</summary>
     public enum FadeState
     {
         Opaque,
-        NO_FADE = Opaque,
         FadingOut,
         Transparent,
-        HALF_FADED = Transparent,
         FadingIn,
     }
 

@@ -6,31 +6,14 @@ namespace Paris.System.FSM
 {
     public class FSM
     {
-        /// <summary>The step a state callback is called for. Game files spell the same step several ways.</summary>
+        /// <summary>The step a state callback is called for.</summary>
         public enum StateStep
         {
             Enter,
-            ENTER = Enter,
-            StateStep_Enter = Enter,
-            Begin = Enter,
-            Start = Enter,
-            Init = Enter,
             Tick,
-            TICK = Tick,
-            StateStep_Tick = Tick,
-            Update = Tick,
-            Execute = Tick,
-            Step = Tick,
-            Custom = Tick,
             Exit,
-            UNINIT = Exit,
-            StateStep_Exit = Exit,
-            Leave = Exit,
-            End = Exit,
-            DeInit = Exit,
             Render,
-            ChangePending = Render,
-            // Player.cs lists INIT beside ENTER and UNINIT in one switch, so it must be a value of its own; no step sends it.
+            // Player.cs lists INIT beside Enter and Exit in one switch, so it must be a value of its own; no step sends it.
             INIT,
         }
 

@@ -15,9 +15,7 @@ namespace Paris.System.Input
         Controller1 = 1,
         Controller2 = 2,
         Controller3 = 3,
-        ControllerFour = Controller3,
         Keyboard = 4,
-        keyboard = Keyboard,
         Mouse = 5,
         Network = 6,
         /// <summary>The Enter key, as answered by SomeonePressedStart when asked for it.</summary>

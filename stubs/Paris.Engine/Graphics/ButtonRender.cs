@@ -11,11 +11,9 @@ namespace Paris.Engine
         public enum BRButtons
         {
             B = 0,
-            Cancel = B,
             A = 1,
             X = 3,
             Y = 4,
-            BUTTON_Y = Y,
             BUTTON_SELECT = 5,
             BUTTON_DPAD_LEFT = 7,
         }
@@ -36,11 +34,6 @@ namespace Paris.Engine
             return new Vector2(Renderer.GlyphSize.Y, Renderer.GlyphSize.Y);
         }
 
-        public Vector2 MeasureButton(GamePadButtonType padType, Graphics.ButtonRender.BRButtons button, int font)
-        {
-            return MeasureButton(padType, (BRButtons)button, font);
-        }
-
         public void Render(GamePadButtonType padType, BRButtons button, int font, Vector2 position, Renderer.Alignment alignment, Color color)
         {
             Vector2 size = MeasureButton(padType, button, font);
@@ -58,19 +51,5 @@ namespace Paris.Engine
             }
             renderer.DrawBox(new Rectangle((int)position.X, (int)position.Y, (int)size.X, (int)size.Y), color);
         }
-
-        public void Render(GamePadButtonType padType, Graphics.ButtonRender.BRButtons button, int font, Vector2 position, Renderer.Alignment alignment, Color color)
-        {
-            Render(padType, (BRButtons)button, font, position, alignment, color);
-        }
-    }
-}
-
-namespace Paris.Engine.Graphics.ButtonRender
-{
-    /// <summary>The same icons under the namespace spelling ButtonControl uses; values match Paris.Engine.ButtonRender.BRButtons.</summary>
-    public enum BRButtons
-    {
-        Cancel = Engine.ButtonRender.BRButtons.Cancel,
     }
 }

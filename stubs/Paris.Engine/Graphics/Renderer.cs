@@ -13,14 +13,7 @@ namespace Paris.Engine.Graphics
         {
             Left,
             Center,
-            Centered = Center,
-            Middle = Center,
-            MIDDLE = Center,
-            CENTER_CENTER = Center,
-            ALIGN_HCENTER = Center,
             Right,
-            RIGHT = Right,
-            ALIGN_RIGHT = Right,
             BottomLeft,
         }
 

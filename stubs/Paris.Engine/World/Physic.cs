@@ -10,7 +10,6 @@ namespace Paris.Engine.Physic
     public enum CollisionMask
     {
         None = 0,
-        NONE = None,
         TRIGGER = 1 << 0,
         ENEMY = 1 << 1,
         HERO = 1 << 2,
@@ -41,7 +40,6 @@ namespace Paris.Engine.Physic
     public enum PlayfieldMask
     {
         None = 0,
-        NONE = None,
         Complicated = 1 << 0,
         NeedsInstance = 1 << 1,
         Hookshot = 1 << 2,

@@ -34,30 +34,30 @@ namespace Paris.Game.Actor.Objects
         /// <summary>
         /// Type of breakable the object is
         /// </summary>
-        [Category("Class"), Description("Type of breakable object"), GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Category("Class"), Description("Type of breakable object"), GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public BreakableObjectType BreakableType { get; set; }
         
         public bool IsMissionObjective { get; set; }
         /// <summary>
         /// Type of destruction FX
         /// </summary>
-        [Category("Class"), Description("Debris material type to spawn when destroying the object."), GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Category("Class"), Description("Debris material type to spawn when destroying the object."), GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public DebrisFX.Materials Material{ get; set; }
         /// <summary>
         /// Explosion pattern
         /// </summary>
         [Description("Type of explosion."), Category("Class")]
-        [GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public BigExplosionFX.Patterns ExplosionPattern { get; set; }
         /// <summary>
         /// Spawn debris when the object dies
         /// </summary>
-        [Category("Class"), Description("Quantity of debris to spawn."),GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Category("Class"), Description("Quantity of debris to spawn."),GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public bool SpawnDebrisOnDeath { get; set; }
         /// <summary>
         /// Timer when killed
         /// </summary>
-        [Description("Amount of seconds the object will be exploding. 0 Means the object doesn't explode."), Category("Class"), GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Description("Amount of seconds the object will be exploding. 0 Means the object doesn't explode."), Category("Class"), GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public float DeathTimer { get; set; }
         /// <summary>
         /// Start colliding when a given position is reached
@@ -76,7 +76,7 @@ namespace Paris.Game.Actor.Objects
         /// <summary>
         /// If set to true, object will have gravity.
         /// </summary>
-        [Category("Class"), Description("If set to true, object will have gravity."), GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Category("Class"), Description("If set to true, object will have gravity."), GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public bool HasGravity { get; set; }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace Paris.Game.Actor.Objects
         /// <summary>
         /// Object collides with physical limits
         /// </summary>
-        [Category("Class"), Description("Objects physically collide with it"), GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Category("Class"), Description("Objects physically collide with it"), GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public bool PhysicalCollision
         {
             get;
@@ -286,7 +286,7 @@ namespace Paris.Game.Actor.Objects
         {
             if (this.BodyComponent != null)
             {
-                this.BodyComponent.CollideWith = CollisionMask.NONE;
+                this.BodyComponent.CollideWith = CollisionMask.None;
                 this.startCollidingAtPos = i_fPosY;
             }
         }
@@ -300,7 +300,7 @@ namespace Paris.Game.Actor.Objects
 
             if (BodyComponent != null)
             {
-                this.BodyComponent.CollideWith = CollisionMask.NONE;
+                this.BodyComponent.CollideWith = CollisionMask.None;
                 this.BodyComponent.CollisionType = CollisionMask.DAMAGE_VS_VULNERABLE;
 
                 if (this.PhysicalCollision)
@@ -393,15 +393,15 @@ namespace Paris.Game.Actor.Objects
             base.StateIdle(stateStep, deltaTime);
             switch (stateStep)
             {
-                case FSM.StateStep.ENTER:
+                case FSM.StateStep.Enter:
                     {
                         Animator.CurrentAnimation = (byte)AnimationStates.Idle;
                         displayHPWithAnalyser = true;
                         break;
                     }
-                case FSM.StateStep.TICK:
+                case FSM.StateStep.Tick:
                     {
-                        if (BodyComponent != null && BodyComponent.CollideWith == CollisionMask.NONE && (Position.Y > startCollidingAtPos))
+                        if (BodyComponent != null && BodyComponent.CollideWith == CollisionMask.None && (Position.Y > startCollidingAtPos))
                         {
                             BodyComponent.CollideWith = CollisionMask.TILE;
                             shouldPlayLandSound = true;
@@ -418,7 +418,7 @@ namespace Paris.Game.Actor.Objects
         {
             switch (stateStep)
             {
-                case FSM.StateStep.ENTER:
+                case FSM.StateStep.Enter:
                     {
                         var tmp = DeathSnd;
                         this.DeathSnd = null;
@@ -446,7 +446,7 @@ namespace Paris.Game.Actor.Objects
 
                         break;
                     }
-                case FSM.StateStep.TICK:
+                case FSM.StateStep.Tick:
                     {
                         if (!this.dead)
                         {

@@ -180,11 +180,11 @@ namespace Paris.Game.Actor.Objects
 		{
 			switch (stateStep)
 			{
-				case FSM.StateStep.Init:
+				case FSM.StateStep.Enter:
 					BodyComponent.Displacement.MaxSpeed = Vector3.Zero;
 					break;
 
-				case FSM.StateStep.Custom:
+				case FSM.StateStep.Tick:
 					if (FallPattern != FallPatterns.NoMovement && BodyComponent.LinkedBodies.Count > 0 && GetTotalWeightOnPlatform() > FallingWeight)
 					fsm.ChangeState((byte)PlatformStates.Fall);
 					break;
@@ -194,14 +194,14 @@ namespace Paris.Game.Actor.Objects
 		{
 			switch (stateStep)
 			{
-				case FSM.StateStep.Init:
+				case FSM.StateStep.Enter:
 					Vector3 dir = BodyComponent.Displacement.MaxSpeed;
 					dir.Y = goingForward ? -MoveSpeed : MoveSpeed;
 					BodyComponent.Displacement.MaxSpeed = dir;
 					BodyComponent.Displacement.Acceleration = Vector3.Zero;
 					break;
 
-				case FSM.StateStep.Custom:
+				case FSM.StateStep.Tick:
 					if (BodyComponent.Displacement.MaxSpeed == Vector3.Zero)
 					{
 						stopDelay += deltaTime;
@@ -221,7 +221,7 @@ namespace Paris.Game.Actor.Objects
 					}
 					break;
 
-				case FSM.StateStep.DeInit:
+				case FSM.StateStep.Exit:
 					BodyComponent.Displacement.MaxSpeed = Vector3.Zero;
 					break;
 			}
@@ -230,14 +230,14 @@ namespace Paris.Game.Actor.Objects
 		{
 			switch (stateStep)
 			{
-				case FSM.StateStep.Init:
+				case FSM.StateStep.Enter:
 					Vector3 dir = BodyComponent.Displacement.MaxSpeed;
 					dir.X = goingForward ? -MoveSpeed : MoveSpeed;
 					BodyComponent.Displacement.MaxSpeed = dir;
 					BodyComponent.Displacement.Acceleration = Vector3.Zero;
 					break;
 
-				case FSM.StateStep.Custom:
+				case FSM.StateStep.Tick:
 					if (BodyComponent.Displacement.MaxSpeed == Vector3.Zero)
 					{
 						stopDelay += deltaTime;
@@ -256,7 +256,7 @@ namespace Paris.Game.Actor.Objects
 					}
 					break;
 
-				case FSM.StateStep.DeInit:
+				case FSM.StateStep.Exit:
 					BodyComponent.Displacement.MaxSpeed = Vector3.Zero;
 					break;
 			}
@@ -265,13 +265,13 @@ namespace Paris.Game.Actor.Objects
 		{
 			switch (stateStep)
 			{
-				case FSM.StateStep.Init:
+				case FSM.StateStep.Enter:
 					BodyComponent.Displacement.Acceleration = PlayerSettings.GRAVITY_ACCEL;
 					if (FallPattern == FallPatterns.Elevate) BodyComponent.Displacement.MaxSpeed = Vector3.UnitY * -MoveSpeed;
 					else BodyComponent.Displacement.MaxSpeed = PlayerSettings.GRAVITY_MAX;
 					break;
 
-				case FSM.StateStep.Custom:
+				case FSM.StateStep.Tick:
 					int weight = GetTotalWeightOnPlatform() - FallingWeight;
 					if (weight <= 0)
 					{
@@ -296,12 +296,12 @@ namespace Paris.Game.Actor.Objects
 		{
 			switch (stateStep)
 			{
-				case FSM.StateStep.Init:
+				case FSM.StateStep.Enter:
 					BodyComponent.Displacement.MaxSpeed = Vector3.UnitY * -MoveSpeed;
 					if (FallPattern == FallPatterns.Elevate) BodyComponent.Displacement.MaxSpeed *= -1;
 					break;
 
-				case FSM.StateStep.Custom:
+				case FSM.StateStep.Tick:
 					if (FallPattern == FallPatterns.Fall && Position.Y <= InitialPosition.Y || FallPattern == FallPatterns.Elevate && Position.Y >= InitialPosition.Y)
 					{
 						fsm.ChangeState((byte)PlatformStates.Idle);

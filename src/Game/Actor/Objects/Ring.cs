@@ -253,7 +253,7 @@ namespace Paris.Game.Actor.Objects
                 }
                 break;
                     
-                case FSM.StateStep.Execute:
+                case FSM.StateStep.Tick:
                 {
                     if (BodyComponent.Displacement.MaxSpeed == Vector3.Zero)
                     {
@@ -276,7 +276,7 @@ namespace Paris.Game.Actor.Objects
                 }
                 break;
                     
-                case FSM.StateStep.Leave:
+                case FSM.StateStep.Exit:
                     BodyComponent.Displacement.MaxSpeed = Vector3.Zero;
                     break;
             }
@@ -300,7 +300,7 @@ namespace Paris.Game.Actor.Objects
                 }
                 break;
                     
-                case FSM.StateStep.Execute:
+                case FSM.StateStep.Tick:
                 {
                     if (BodyComponent.Displacement.MaxSpeed == Vector3.Zero)
                     {
@@ -323,7 +323,7 @@ namespace Paris.Game.Actor.Objects
                 }
                 break;
                     
-                case FSM.StateStep.Leave:
+                case FSM.StateStep.Exit:
                     BodyComponent.Displacement.MaxSpeed = Vector3.Zero;
                     break;
             }

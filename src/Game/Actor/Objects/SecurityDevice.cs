@@ -13,19 +13,19 @@ namespace Paris.Game.Actor.Objects
         /// <summary>
         /// Danger level decreased when warning is triggered.
         /// </summary>
-        [Category("Class"), Description("Amount of danger level addded when warning is triggered."), GameObjectAttributes(GameObjectAttributes.PropertyScope.GLOBAL)]
+        [Category("Class"), Description("Amount of danger level addded when warning is triggered."), GameObjectAttributes(GameObjectAttributes.PropertyScope.Global)]
         public virtual int DangerLevelDecrease { get; set; }
 
         public override void StateDead(FSM.StateStep stateStep, float deltaTime)
         {
             switch (stateStep)
             {
-                case FSM.StateStep.ENTER:
+                case FSM.StateStep.Enter:
                     {
                         base.StateDead(stateStep, deltaTime);
                         break;
                     }
-                case FSM.StateStep.TICK:
+                case FSM.StateStep.Tick:
                     {
                         if (!this.dead)
                         {
@@ -45,7 +45,7 @@ namespace Paris.Game.Actor.Objects
 
                         break;
                     }
-                case FSM.StateStep.UNINIT:
+                case FSM.StateStep.Exit:
                     {
                         base.StateDead(stateStep, deltaTime);
                         break;

@@ -15,7 +15,6 @@ using Paris.Engine.System.Networking;
 using Paris.Engine.Controller;
 using Paris.Engine.Menu.Control;
 using Paris.Engine.System.Localisation;
-using Paris.Engine.Graphics.ButtonRender;
 using Paris.Engine.Types;
 using Paris.Game.Actor;
 using Paris.Game.Actor.Objects;
@@ -344,7 +343,7 @@ namespace Paris.Game.HUD.SubMenu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Start:
+                case FSM.StateStep.Enter:
                     mainWindow.Visible = true;
                     menu.Focus = selection;
                     ActiveButtons = MenuButtons.Accept | MenuButtons.Cancel;
@@ -353,7 +352,7 @@ namespace Paris.Game.HUD.SubMenu
                 case FSM.StateStep.Tick:
                     break;
 
-                case FSM.StateStep.End:
+                case FSM.StateStep.Exit:
                     mainWindow.Visible = false;
                     break;
             }
@@ -363,7 +362,7 @@ namespace Paris.Game.HUD.SubMenu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Start:
+                case FSM.StateStep.Enter:
                     ActiveButtons = MenuButtons.Cancel;
                     achievementWindow.Visible = true;
 
@@ -385,7 +384,7 @@ namespace Paris.Game.HUD.SubMenu
                     }
                     break;
 
-                case FSM.StateStep.End:
+                case FSM.StateStep.Exit:
                     achievementWindow.Visible = false;
                     break;
             }
@@ -395,7 +394,7 @@ namespace Paris.Game.HUD.SubMenu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Start:
+                case FSM.StateStep.Enter:
                     mainWindow.Visible = true;
                     exitWarningDialog.Visible = true;
                     menu.Focus = exitWarningSelection;
@@ -405,7 +404,7 @@ namespace Paris.Game.HUD.SubMenu
                 case FSM.StateStep.Tick:
                     break;
 
-                case FSM.StateStep.End:
+                case FSM.StateStep.Exit:
                     exitWarningDialog.Visible = false;
                     break;
             }
@@ -415,14 +414,14 @@ namespace Paris.Game.HUD.SubMenu
         {
             switch (stateStep)
             {
-                case FSM.StateStep.Start:
+                case FSM.StateStep.Enter:
                     ActiveButtons = MenuButtons.Cancel;
                     optionsWindow.Visible = true;
 
                     menu.Focus = optionsSelection;
                     optionsSelection.ResetSelection();
                     ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.DoubleTapRoll]).Value = Controller.PlayerController.AllowDoubleTapToRoll[player.PlayerInfo.PlayerID] ? 1 : 0;
-                    ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.Vibration]).Value = player.Controller.GetControllerType() <= ParisInputType.ControllerFour && InputManager.Singleton.AllowRumble[(int)player.Controller.GetControllerType()] ? 1 : 0;
+                    ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.Vibration]).Value = player.Controller.GetControllerType() <= ParisInputType.Controller3 && InputManager.Singleton.AllowRumble[(int)player.Controller.GetControllerType()] ? 1 : 0;
                     break;
 
                 case FSM.StateStep.Tick:
@@ -431,7 +430,7 @@ namespace Paris.Game.HUD.SubMenu
                         if (optionsSelection.Selection == (int)PlayerOptions.Vibration)
                         {
                             bool controllerState = ((OptionSelectionItem)optionsSelection.Items[(int)PlayerOptions.Vibration]).Value == 1;
-                            if (player.Controller.GetControllerType() <= ParisInputType.ControllerFour
+                            if (player.Controller.GetControllerType() <= ParisInputType.Controller3
                                 && controllerState != InputManager.Singleton.AllowRumble[(int)player.Controller.GetControllerType()])
                             {
                                 if (controllerState)
@@ -444,7 +443,7 @@ namespace Paris.Game.HUD.SubMenu
                     }
                     break;
 
-                case FSM.StateStep.End:
+                case FSM.StateStep.Exit:
                     optionsWindow.Visible = false;
                     break;
             }

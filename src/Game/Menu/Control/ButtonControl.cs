@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Paris.Engine;
 using Paris.Engine.Graphics;
-using Paris.Engine.Graphics.ButtonRender;
 using Paris.Engine.Menu.Control;
 using Paris.Engine.System.Localisation;
 using Paris.Game.Data;
@@ -25,7 +24,7 @@ namespace Paris.Game.Menu.Control
         Color color = Color.White;
         private LocID locId = LocID.Count;
         private Vector2 dropShadow = Vector2.Zero;
-        private BRButtons button = BRButtons.Cancel;
+        private ButtonRender.BRButtons button = ButtonRender.BRButtons.B;
         private GamePadButtonType buttonType;
         #endregion
 
@@ -35,7 +34,7 @@ namespace Paris.Game.Menu.Control
         [Category("Instance"), Description("Offset of drop shadow. (0,0 to have none"), GameObjectAttributes(GameObjectAttributes.PropertyScope.This)]
         public Vector2 DropShadowOffset { get { return dropShadow; } set { dropShadow = value; } }
         [Category("Instance"), Description("Button to display."), GameObjectAttributes(GameObjectAttributes.PropertyScope.This)]
-        public BRButtons Button { get { return button; } set { button = value; } }
+        public ButtonRender.BRButtons Button { get { return button; } set { button = value; } }
         [Category("Instance"), Description("Affects rendering of text"), GameObjectAttributes(GameObjectAttributes.PropertyScope.This)]
         public Paris.Menu.TextCase Case { get { return textCase; } set { textCase = value; } }
         [Category("Instance"), Description("Text color."), GameObjectAttributes(GameObjectAttributes.PropertyScope.This)]

@@ -32,7 +32,7 @@ namespace Paris.Game.Menu.Control
 
 		private bool displayArrows = true;
 
-		private Renderer.Alignment optionAlignment = Renderer.Alignment.RIGHT;
+		private Renderer.Alignment optionAlignment = Renderer.Alignment.Right;
 
 		public int Value
 		{

@@ -36,7 +36,7 @@ namespace Paris.Game.Menu.Control
             }
 
             //Draw value in the middle
-            Renderer.Singleton.DrawTextAligned(fontID, i_vPos + base.Position2D + valueOffset, Value, color, Renderer.Alignment.MIDDLE);
+            Renderer.Singleton.DrawTextAligned(fontID, i_vPos + base.Position2D + valueOffset, Value, color, Renderer.Alignment.Center);
         }
     }
 }

@@ -94,7 +94,7 @@ namespace Paris.Game.System.Minigames {
                 pos.X += 16;
             }
 
-            R.DrawTextAligned((int)Language.Character.Regular_384, new Vector2(88, 138), "ENTER SEQUENCE", Color.White, Renderer.Alignment.Middle);
+            R.DrawTextAligned((int)Language.Character.Regular_384, new Vector2(88, 138), "ENTER SEQUENCE", Color.White, Renderer.Alignment.Center);
 
             base.Render();
         }

@@ -79,7 +79,7 @@ namespace Paris.Game.System.Minigames {
                     pos, Renderer.Alignment.BottomLeft, (m_bBlink) ? r : Color.White);
             }
                 
-            R.DrawTextAligned((int)Language.Character.Regular_384, new Vector2(88, 138), "MASH THAT BUTTON!", Color.White, Renderer.Alignment.Middle);
+            R.DrawTextAligned((int)Language.Character.Regular_384, new Vector2(88, 138), "MASH THAT BUTTON!", Color.White, Renderer.Alignment.Center);
 
             base.Render();
         }
