@@ -37,7 +37,6 @@ namespace Paris.Game.Menu.Control
         None = 0,
         Cancel = 1,
         Confirm = 2,
-        Accept = Confirm,
         Talk = 4,
         MenuActionX = 8,
         MenuActionY = 16,

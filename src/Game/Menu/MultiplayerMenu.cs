@@ -47,7 +47,7 @@ namespace Paris.Game.Menu {
         //--------------------------------------------------------------------------------
         // Functions
         //--------------------------------------------------------------------------------
-        public MultiplayerMenu() : base(MenuButtons.Accept | MenuButtons.Back, "") {
+        public MultiplayerMenu() : base(MenuButtons.Confirm | MenuButtons.Back, "") {
             
         }
         protected override void AddStates() {

@@ -346,7 +346,7 @@ namespace Paris.Game.HUD.SubMenu
                 case FSM.StateStep.Enter:
                     mainWindow.Visible = true;
                     menu.Focus = selection;
-                    ActiveButtons = MenuButtons.Accept | MenuButtons.Cancel;
+                    ActiveButtons = MenuButtons.Confirm | MenuButtons.Cancel;
                     break;
 
                 case FSM.StateStep.Tick:
