@@ -158,31 +158,31 @@ namespace Paris.Game.Menu.Control
 			base.Render(i_vPos, i_bSelected, i_bCentered);
 			if (Value < Count && Value >= 0)
 			{
-				Vector2 i_vPos2 = i_vPos + base.Position2D;
-				Renderer singleton = Renderer.Singleton;
+				Vector2 position = i_vPos + base.Position2D;
+				Renderer renderer = Renderer.Singleton;
 				Color color = (i_bSelected ? selectedColor : unselectedColor);
 				if (Disabled)
 				{
 					color = disabledColor;
 				}
-				Vector2 vector = new Vector2(optionOffset, 0f);
+				Vector2 valueOffset = new Vector2(optionOffset, 0f);
 				if (ShowArrows)
 				{
-					Vector2 value = new Vector2(arrow.Width, arrow.Height);
-					int num = 0;
-					for (int num2 = 0; num2 < Count; num2++)
+					Vector2 arrowSize = new Vector2(arrow.Width, arrow.Height);
+					int maxWidth = 0;
+					for (int i = 0; i < Count; i++)
 					{
-						int num3 = (int)Renderer.Singleton.MeasureString(fontID, OptionValue(num2)).X;
-						if (num3 > num)
+						int width = (int)Renderer.Singleton.MeasureString(fontID, OptionValue(i)).X;
+						if (width > maxWidth)
 						{
-							num = num3;
+							maxWidth = width;
 						}
 					}
-					Vector2 vector2 = new Vector2(num / 2 + 4, 0f);
-					singleton.DrawTexture(arrow, Vector2.Zero, Vector2.Zero, i_vPos2 + vector - vector2 + ARROW_OFFSET_Y, Vector2.Zero, -(float)Math.PI / 2f, value / 2f, SpriteEffects.None, color, 0f);
-					singleton.DrawTexture(arrow, Vector2.Zero, Vector2.Zero, i_vPos2 + vector + vector2 + ARROW_OFFSET_Y, Vector2.Zero, (float)Math.PI / 2f, value / 2f, SpriteEffects.None, color, 0f);
+					Vector2 arrowOffset = new Vector2(maxWidth / 2 + 4, 0f);
+					renderer.DrawTexture(arrow, Vector2.Zero, Vector2.Zero, position + valueOffset - arrowOffset + ARROW_OFFSET_Y, Vector2.Zero, -(float)Math.PI / 2f, arrowSize / 2f, SpriteEffects.None, color, 0f);
+					renderer.DrawTexture(arrow, Vector2.Zero, Vector2.Zero, position + valueOffset + arrowOffset + ARROW_OFFSET_Y, Vector2.Zero, (float)Math.PI / 2f, arrowSize / 2f, SpriteEffects.None, color, 0f);
 				}
-				singleton.DrawTextAligned(fontID, i_vPos2 + vector, OptionValue(Value), color, AlignOptions);
+				renderer.DrawTextAligned(fontID, position + valueOffset, OptionValue(Value), color, AlignOptions);
 			}
 		}
 	}
