@@ -178,7 +178,7 @@ namespace Paris.Game.Menu.Control
 							maxWidth = width;
 						}
 					}
-					Vector2 arrowOffset = new Vector2(maxWidth / 2 + 4, 0f);
+					Vector2 arrowOffset = new Vector2(maxWidth / 2 + ARROW_OFFSET_X, 0f);
 					renderer.DrawTexture(arrow, Vector2.Zero, Vector2.Zero, position + valueOffset - arrowOffset + ARROW_OFFSET_Y, Vector2.Zero, -(float)Math.PI / 2f, arrowSize / 2f, SpriteEffects.None, color, 0f);
 					renderer.DrawTexture(arrow, Vector2.Zero, Vector2.Zero, position + valueOffset + arrowOffset + ARROW_OFFSET_Y, Vector2.Zero, (float)Math.PI / 2f, arrowSize / 2f, SpriteEffects.None, color, 0f);
 				}
