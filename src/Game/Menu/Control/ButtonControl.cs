@@ -75,7 +75,7 @@ namespace Paris.Game.Menu.Control
 
             Vector2 measure = Vector2.Zero;
 
-            if (Text != (LocID)LocID.Count)
+            if (Text != LocID.Count)
             {
                 string text = LocManager.Singleton.GetString((int)Text);
                 switch (Case)

@@ -82,7 +82,7 @@ namespace Paris.Game.Menu.Control
             {
                 if (((int)ActiveButtons & (1 << i)) != 0)
                 {
-                    string text = LocManager.Singleton.GetString((int)buttonLocID[i]);
+                    string text = LocManager.Singleton.GetString(buttonLocID[i]);
 
                     Vector2 textSize = renderer.MeasureString(fontIndex, text);
 

@@ -33,7 +33,7 @@ namespace Paris.Game.Menu.Control
 
             Vector2 center = Position2D;
 
-            Vector2 end = ParisMath.Vector2FromAngle((float)(ParisMath.DegreeToRadian(ang))) * (IsFuelGauge ? 10 : 24) + center;
+            Vector2 end = ParisMath.Vector2FromAngle(ParisMath.DegreeToRadian(ang)) * (IsFuelGauge ? 10 : 24) + center;
 
             r.DrawLine(center, end, 2, Color.Orange);
         }
