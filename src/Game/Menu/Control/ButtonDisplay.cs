@@ -76,7 +76,7 @@ namespace Paris.Game.Menu.Control
 
             Vector2 position = MENU_BUTTON_START;
 
-            int fontIndex = 2;
+            int fontIndex = (int)FontData.FontType.Regular;
 
             for (int i = 0; i < (int)MenuButtons.Count; ++i)
             {

@@ -90,7 +90,7 @@ namespace Paris.Game.Menu.Control
 			}
 		}
 
-		public OptionSelectionItem(string i_sName, int i_optionOffset) : base(i_sName, 0, HUDSubMenu.TEXT_COLOR, HUDSubMenu.TEXT_COLOR, HUDSubMenu.TEXT_COLOR)
+		public OptionSelectionItem(string i_sName, int i_optionOffset) : base(i_sName, (int)FontData.FontType.Default, HUDSubMenu.TEXT_COLOR, HUDSubMenu.TEXT_COLOR, HUDSubMenu.TEXT_COLOR)
 		{
 			arrow = ContextManager.Singleton.LoadContent<Texture2D>("Menu\\Generic\\ListArrow");
 			optionOffset = i_optionOffset;
