@@ -86,8 +86,7 @@ namespace Paris.Game.Menu.Control
 
         public override Rectangle GetSelectionZone(Vector2 i_vPos, bool i_bCentered)
         {
-            Rectangle rect = Animator.GetCurrentFrameRect(true);
-            return rect;
+            return Animator.GetCurrentFrameRect(true);
         }
     }
 }

@@ -85,8 +85,6 @@ namespace Paris.Game.Menu.Control
         {
             if (Visible)
             {
-                Renderer renderer = Renderer.Singleton;
-
                 if (label.AnimationSetPath != "")
                 {
                     label.Render();
