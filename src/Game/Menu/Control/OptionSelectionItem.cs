@@ -96,7 +96,7 @@ namespace Paris.Game.Menu.Control
 			optionOffset = i_optionOffset;
 		}
 
-		public OptionSelectionItem(LocID i_sName, int i_gameFont, int i_optionOffset, Color i_selected, Color i_unselected, Color i_disabled) : base(i_sName, i_gameFont, i_selected, i_unselected, i_disabled)
+		public OptionSelectionItem(LocID i_locID, int i_gameFont, int i_optionOffset, Color i_selected, Color i_unselected, Color i_disabled) : base(i_locID, i_gameFont, i_selected, i_unselected, i_disabled)
 		{
 			arrow = ContextManager.Singleton.LoadContent<Texture2D>("Menu\\Generic\\ListArrow");
 			optionOffset = i_optionOffset;
