@@ -240,7 +240,7 @@ namespace Paris
 
         void LoadAllSaves()
         {
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < GameInfo.GAMEINFO_MAX_NB_PLAYERS; ++i)
             {
                 for (int j = 0; j < 3; ++j)
                 {
