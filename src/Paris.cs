@@ -178,7 +178,7 @@ namespace Paris
 
             Helpers.PROJECT_NAME = "SpeedTheGame";
             contextManager.PreloadedGlobalAssetsNames = ParisPreloadedGlobalAssets.Assets;
-            contextManager.Popup.FontType = 0;
+            contextManager.Popup.FontType = (int)FontData.FontType.Default;
             LocManager.Singleton.Init(LocData.LANGUAGES, LocData.LANGUAGES_NAMES, LocData.LANGAGES_FONT_LIST, FontData.FONT_LIST, (int)DefaultLanguage);
             global::Paris.System.DebugStats.Init();
 
