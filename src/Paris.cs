@@ -211,7 +211,7 @@ namespace Paris
 
             foreach (var item in AchievementsData.ACHIEVEMENTINFO)
             {
-                AchievementManager.Singleton.Add((int)item.name, (int)item.description, item.points, item.icon, item.id);
+                AchievementManager.Singleton.Add(item.name, item.description, item.points, item.icon, item.id);
             }
             AchievementManager.Singleton.Init(13);
 
