@@ -119,20 +119,20 @@ namespace Paris.Menu
 					break;
 			}
 
-            Vector2 nameSize = renderer.MeasureString((int)TextFont, value) * scale;
+            Vector2 textSize = renderer.MeasureString((int)TextFont, value) * scale;
 
             FontData fontInfo = renderer.Fontmanager.GetFontInfo((int)TextFont);
 
-            Rectangle drawZone = new Rectangle((int)(Position.X + TextOffset.X), (int)(Position.Y + TextOffset.Y - nameSize.Y), (int)nameSize.X, (int)nameSize.Y);
+            Rectangle drawZone = new Rectangle((int)(Position.X + TextOffset.X), (int)(Position.Y + TextOffset.Y - textSize.Y), (int)textSize.X, (int)textSize.Y);
 
             // Change position depending on alignement
             if (alignment == Renderer.Alignment.Center)
             {
-                drawZone.X -= (int)(nameSize.X / 2);
+                drawZone.X -= (int)(textSize.X / 2);
             }
             else if (alignment == Renderer.Alignment.Right)
             {
-                drawZone.X -= (int)(nameSize.X);
+                drawZone.X -= (int)(textSize.X);
             }
 
 
