@@ -134,7 +134,7 @@ namespace Paris.Game.Menu
 
                 if (logoTimer > 0.0f)
                 {
-                    logoTimer -= (float)deltaTime;
+                    logoTimer -= deltaTime;
                 }
 
                 if (logoTimer <= 0.0f || InputManager.Singleton.SomeonePressedSomething())
