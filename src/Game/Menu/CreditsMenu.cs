@@ -314,11 +314,11 @@ namespace Paris.Game.Menu
 
             if (fsm.IsInState((byte)States.FadeIn))
             {
-                alpha = 1f - localTimer / 1f;
+                alpha = 1f - localTimer / FADE_DURATION;
             }
             else if (fsm.IsInState((byte)States.FadeOut))
             {
-                alpha = localTimer / 1f;
+                alpha = localTimer / FADE_DURATION;
             }
 
             nameColor.A = (byte)(255.0f * alpha);
