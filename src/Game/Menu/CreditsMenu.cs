@@ -109,9 +109,7 @@ namespace Paris.Game.Menu
 
         public override void Init()
         {
-            ContextManager context = ContextManager.Singleton;
-
-            menu = context.LoadContent<GameMenu>(GAME_MENU);
+            menu = ContextManager.Singleton.LoadContent<GameMenu>(GAME_MENU);
             menu.Ctrl = PlayerManager.Singleton.Players[0].Controller;
 
             terminal = (TextEditControl)menu.GetGameObjectByName(TERMINAL);

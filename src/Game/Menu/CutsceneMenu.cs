@@ -186,8 +186,7 @@ namespace Paris.Game.Menu
             }
             else if (currentLogo != null)
             {
-                Renderer renderer = Renderer.Singleton;
-                renderer.DrawTexture(currentLogo, Vector2.Zero, Vector2.Zero, logoPos,
+                Renderer.Singleton.DrawTexture(currentLogo, Vector2.Zero, Vector2.Zero, logoPos,
                     Vector2.Zero, Color.White);
             }
         }

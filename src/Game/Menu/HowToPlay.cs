@@ -118,9 +118,7 @@ namespace Paris.Game.Menu
 
         public override void Render()
         {
-            Renderer renderer = Renderer.Singleton;
-
-            renderer.DrawTexture(slides[currentSlideIndex], Vector2.Zero, Vector2.Zero, Vector2.Zero, Vector2.Zero, Color.White);
+            Renderer.Singleton.DrawTexture(slides[currentSlideIndex], Vector2.Zero, Vector2.Zero, Vector2.Zero, Vector2.Zero, Color.White);
 
             base.Render();
         }

@@ -133,8 +133,7 @@ namespace Paris.Game.Menu
             }
             else if (currentLogo != null)
             {
-                Paris.Engine.Graphics.Renderer renderer = Paris.Engine.Graphics.Renderer.Singleton;
-                renderer.DrawTexture(currentLogo, Vector2.Zero, Vector2.Zero, logoPos, Vector2.Zero, Color.White);
+                Paris.Engine.Graphics.Renderer.Singleton.DrawTexture(currentLogo, Vector2.Zero, Vector2.Zero, logoPos, Vector2.Zero, Color.White);
             }
         }
 

@@ -75,8 +75,7 @@ namespace Paris.Game.Menu {
         }
         public override void Tick(float deltaTime) {
             base.Tick(deltaTime);
-            NetworkManagerBase net = NetworkManagerBase.Singleton;
-            if (net.IsCreateGameReady()) {
+            if (NetworkManagerBase.Singleton.IsCreateGameReady()) {
                 ContextManager.Singleton.SwitchToContext(LOBBY_CONTEXT, MENU_TRANSITION_TIME, Color.Black);
             }
         }

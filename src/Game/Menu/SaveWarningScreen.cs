@@ -30,8 +30,7 @@ namespace Paris.Game.Menu {
 
         public override void Init() {
             // Load up the menu
-            ContextManager CM = ContextManager.Singleton;
-            this.menu = CM.LoadContent<GameMenu>(GAME_MENU);
+            this.menu = ContextManager.Singleton.LoadContent<GameMenu>(GAME_MENU);
             
             // Do the rest of the init
             // This will set the game objects for the base's game object controller (menu.SetGameObjects)

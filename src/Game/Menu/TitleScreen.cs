@@ -41,8 +41,7 @@ namespace Paris.Game.Menu {
 
         public override void Init() {
             base.Init();
-            ContextManager CM = ContextManager.Singleton;
-            m_logoTxt = CM.LoadContent<Texture2D>(TITLESCREEN_LOGO);
+            m_logoTxt = ContextManager.Singleton.LoadContent<Texture2D>(TITLESCREEN_LOGO);
         }
         public override void Tick(float deltaTime) {
             if (m_bRequestStart) {

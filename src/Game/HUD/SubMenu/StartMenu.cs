@@ -107,8 +107,7 @@ namespace Paris.Game.HUD.SubMenu
         #region Public Methods
         public override void Init()
         {
-            ContextManager contextManager = ContextManager.Singleton;
-			menu = contextManager.LoadContent<GameMenu>(GAME_MENU);            
+			menu = ContextManager.Singleton.LoadContent<GameMenu>(GAME_MENU);            
 
             base.Init();
 
