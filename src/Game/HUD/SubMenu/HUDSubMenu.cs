@@ -65,7 +65,6 @@ namespace Paris.Game.HUD.SubMenu
 		{
 			base.Init();
 
-			ContextManager cm = ContextManager.Singleton;
 			if (PlayerManager.Singleton.Players.Count > 0)
 			{
 				buttonDisplay.ButtonType = PlayerManager.Singleton.Players[0].Controller.GetButtonType();
@@ -307,7 +306,6 @@ namespace Paris.Game.HUD.SubMenu
 
 		public virtual void Render()
 		{
-			Renderer r = Renderer.Singleton;
 			if (menu != null)
 			{
 				menu.Render();
