@@ -371,8 +371,8 @@ namespace Paris.Game.HUD.SubMenu
 
                     foreach (SelectionItem item in achievementSelection.Items)
                     {
-                        AchievementSelectionItem learning = (AchievementSelectionItem)item;
-                        learning.UpdateAchievement(player);
+                        AchievementSelectionItem achievementItem = (AchievementSelectionItem)item;
+                        achievementItem.UpdateAchievement(player);
                     }
                     break;
 
