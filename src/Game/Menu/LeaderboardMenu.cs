@@ -199,7 +199,7 @@ namespace Paris.Game.Menu
             {
                 if (leaderboardManager.Leaderboards[(int)showingLeaderBoard].HasNextPage)
                 {
-                    requestedBaseRank = leaderboardManager.Leaderboards[(int)showingLeaderBoard].FetchedBaseRank + 50;
+                    requestedBaseRank = leaderboardManager.Leaderboards[(int)showingLeaderBoard].FetchedBaseRank + LeaderboardBase.PAGE_SIZE;
                     fsm.ChangeState((byte)States.TurnPage);
                 }
             }
@@ -229,7 +229,7 @@ namespace Paris.Game.Menu
             {
                 if (leaderboardManager.Leaderboards[(int)showingLeaderBoard].HasPreviousPage)
                 {
-                    requestedBaseRank = leaderboardManager.Leaderboards[(int)showingLeaderBoard].FetchedBaseRank - 50;
+                    requestedBaseRank = leaderboardManager.Leaderboards[(int)showingLeaderBoard].FetchedBaseRank - LeaderboardBase.PAGE_SIZE;
                     fsm.ChangeState((byte)States.TurnPage);
                 }
             }
