@@ -110,7 +110,7 @@ namespace Paris.Game.Menu
             showingLeaderBoard = 0;
             nextLeaderboard = showingLeaderBoard;
             
-            if ((int)controller.GetControllerType() >= 0 && (int)controller.GetControllerType() <= 3)
+            if ((int)controller.GetControllerType() >= 0 && (int)controller.GetControllerType() <= (int)ParisInputType.Controller3)
             {
                 filterButton = ContextManager.Singleton.LoadContent<Texture2D>(LEADERBOARD_FILTER_BUTTON);
             }
