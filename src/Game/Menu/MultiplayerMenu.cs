@@ -131,7 +131,7 @@ namespace Paris.Game.Menu {
             return bHandled;
         }
         private void CreateGame(SelectionItem i_selection) {
-            NetworkManagerBase.Singleton.HostGame(NetworkGameType.MultiPlayerCoOp, 4);
+            NetworkManagerBase.Singleton.HostGame(NetworkGameType.MultiPlayerCoOp, GameInfo.GAMEINFO_MAX_NB_PLAYERS);
         }
         private void GoToFindGame(SelectionItem i_selection) {
             fsm.ChangeState((int)States.FindingGames);
