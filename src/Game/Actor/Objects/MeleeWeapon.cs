@@ -134,7 +134,7 @@ namespace Paris.Game.Actor.Objects
         public void Hide()
         {
             impactAnim.Visible = false;
-            attackDelay = 0.05f; //little time to only one melee happens each time.
+            attackDelay = PlayerSettings.MELEE_DELAY; //little time to only one melee happens each time.
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace Paris.Game.Actor.Objects
 
             if (attackTimer > 0.0f)
             {
-                attackDelay = 0.05f;
+                attackDelay = PlayerSettings.MELEE_DELAY;
 
                 UpdateMelee();
 
@@ -223,7 +223,7 @@ namespace Paris.Game.Actor.Objects
             //hide during the middle of the tick (else, the collision uses old position)
             this.Animator.Visible = false;
 
-            this.attackTimer = 0.2f;
+            this.attackTimer = PlayerSettings.MELEE_ATTACK_DURATION;
             this.rawDamage = i_damage;
             this.attackBoxDmgInfo = new DamageInfo(this.owner, i_damage, DamageType.Normal);
 
