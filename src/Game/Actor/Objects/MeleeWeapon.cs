@@ -276,9 +276,7 @@ namespace Paris.Game.Actor.Objects
             if (this.attackTimer > 0)
             {
                 //melee range.
-                Rectangle result = Animator.GetAttackBox();
-
-                return result;
+                return Animator.GetAttackBox();
             }
 
             return Rectangle.Empty;
@@ -337,9 +335,7 @@ namespace Paris.Game.Actor.Objects
         /// <returns>The total damage that this object can do.</returns>
         public DamageInfo GetDmgInfo()
         {
-            float dmg = RawDamage;
-
-            return new DamageInfo(this.owner, dmg, DamageType.Normal);
+            return new DamageInfo(this.owner, RawDamage, DamageType.Normal);
         }
 
         #endregion
