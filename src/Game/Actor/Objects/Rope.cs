@@ -118,7 +118,7 @@ namespace Paris.Game.Actor.Objects
                     if (i > 0)
                     {
                         Vector2 prev = points[i - 1];
-                        points[i] = ApplyUnitaryDistanceRelaxation(points[i], prev, (int)2);
+                        points[i] = ApplyUnitaryDistanceRelaxation(points[i], prev, 2);
                     }
                 }
 
@@ -127,7 +127,7 @@ namespace Paris.Game.Actor.Objects
                     if (i > 0)
                     {
                         Vector2 prev = points[pointCount - i];
-                        points[pointCount-1 - i] = ApplyUnitaryDistanceRelaxation(points[pointCount-1-i], prev, (int)2);
+                        points[pointCount-1 - i] = ApplyUnitaryDistanceRelaxation(points[pointCount-1-i], prev, 2);
                     }
                 }
             }
@@ -150,8 +150,8 @@ namespace Paris.Game.Actor.Objects
 
             if (length > targettedLength && length != 0)
             {
-                item.X -= (float)((length - targettedLength) * ((double)distX / length) * 0.5f);
-                item.Y -= (float)((length - targettedLength) * ((double)distY / length) * 0.5f);
+                item.X -= (float)((length - targettedLength) * (distX / length) * 0.5f);
+                item.Y -= (float)((length - targettedLength) * (distY / length) * 0.5f);
             }
 
             return item;
