@@ -56,9 +56,9 @@ namespace Paris.Game.Actor.Objects
             switch (this.visibilityCondition)
             {
                 case VisibleCondition.OnlyKeyboard:
-                    PlayerController contoller = (PlayerController)PlayerManager.Singleton.Players[0].Controller;
-                    bool isKeyboard = (int)contoller.GetControllerType() <= 3 && (int)contoller.GetControllerType() >= 0 ;
-                    this.Animator.Visible = !isKeyboard;
+                    PlayerController controller = (PlayerController)PlayerManager.Singleton.Players[0].Controller;
+                    bool isGamePad = (int)controller.GetControllerType() <= 3 && (int)controller.GetControllerType() >= 0 ;
+                    this.Animator.Visible = !isGamePad;
                     break;
                 case VisibleCondition.OnlyFrench:
                     this.Animator.Visible = LocManager.Singleton.CurrentLanguage == (int)Data.Languages.French;
