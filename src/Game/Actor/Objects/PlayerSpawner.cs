@@ -79,7 +79,7 @@ namespace Paris.Game.Actor.Objects
 			Players = new List<Player>();
 
 			float offset = -30;
-			for (int ii = 0; ii < 4; ii++)
+			for (int ii = 0; ii < GameInfo.GAMEINFO_MAX_NB_PLAYERS; ii++)
 			{
 				PropertyVector2 vec = new PropertyVector2();
 				vec.X = offset;
@@ -96,7 +96,7 @@ namespace Paris.Game.Actor.Objects
 
 			if (!ContextManager.Singleton.EditorMode)
 			{
-				GameObjectPoolManager.Singleton.AddPool(PlayerSettings.PLAYER_TEMPLATE, 4);
+				GameObjectPoolManager.Singleton.AddPool(PlayerSettings.PLAYER_TEMPLATE, GameInfo.GAMEINFO_MAX_NB_PLAYERS);
                 Animator.Visible = false;
 				GameObjectPoolManager.Singleton.AddPool("FX\\DustFX", 4);
 				GameObjectPoolManager.Singleton.AddPool("FX\\SplashFX", 8);
@@ -300,7 +300,7 @@ namespace Paris.Game.Actor.Objects
 		public void Cheat()
 		{
 			ParisInputType input = InputManager.Singleton.SomeonePressedStart(false);
-			if (input != ParisInputType.NONE && Scene2d.Active.TypeOfLevel == Scene2d.LevelType.NORMAL_PLAY && !NetworkManagerBase.Singleton.IsConnected && PlayerManager.Singleton.Players.Count < 4)
+			if (input != ParisInputType.NONE && Scene2d.Active.TypeOfLevel == Scene2d.LevelType.NORMAL_PLAY && !NetworkManagerBase.Singleton.IsConnected && PlayerManager.Singleton.Players.Count < GameInfo.GAMEINFO_MAX_NB_PLAYERS)
 			{
 				bool playerExists = false;
 				foreach (PlayerInfo jPlayer in PlayerManager.Singleton.Players)
