@@ -57,10 +57,10 @@ namespace Paris.Game.Actor
         {
             var obj = GameObjectPoolManager.Singleton.SpawnObject(PROJECT_TEMPLATE, position, false, false) as BodyPartFX;
 
-            float impulse = (float)ParisMath.GetRandom() * (maxImpulse - minImpulse) + minImpulse;
+            float impulse = ParisMath.GetRandom() * (maxImpulse - minImpulse) + minImpulse;
             float sign = (ParisMath.GetRandom() < 0.5) ? -1.0f : 1.0f;
 
-            Vector3 speed = (ParisMath.Vector3FromAngle(-MathHelper.PiOver2 + sign * (float)ParisMath.GetRandom() * angleSpread)) * impulse;
+            Vector3 speed = (ParisMath.Vector3FromAngle(-MathHelper.PiOver2 + sign * ParisMath.GetRandom() * angleSpread)) * impulse;
             Vector3 maxSpeed = PlayerSettings.GRAVITY_MAX + speed * Vector3.UnitX;
 
             obj.PartDefinition = part;

@@ -712,7 +712,7 @@ namespace Paris.Game.Actor
         {
             if( ( !inAir ) && ( BodyComponent.PlayfieldCollision.Y >= 0 ) )
             {
-                groundAirTimer += (float)deltaTime;
+                groundAirTimer += deltaTime;
             }
             else
             {
