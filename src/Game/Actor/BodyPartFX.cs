@@ -55,7 +55,7 @@ namespace Paris.Game.Actor
         /// <returns></returns>
         public static BodyPartFX Spawn(BodyPartDefinition part, float minImpulse, float maxImpulse, Vector3 position, Vector3 direction, float angleSpread)
         {
-            var obj = GameObjectPoolManager.Singleton.SpawnObject(PROJECT_TEMPLATE, position, false, false) as BodyPartFX;
+            var bodyPart = GameObjectPoolManager.Singleton.SpawnObject(PROJECT_TEMPLATE, position, false, false) as BodyPartFX;
 
             float impulse = ParisMath.GetRandom() * (maxImpulse - minImpulse) + minImpulse;
             float sign = (ParisMath.GetRandom() < 0.5) ? -1.0f : 1.0f;
@@ -63,10 +63,10 @@ namespace Paris.Game.Actor
             Vector3 speed = (ParisMath.Vector3FromAngle(-MathHelper.PiOver2 + sign * ParisMath.GetRandom() * angleSpread)) * impulse;
             Vector3 maxSpeed = PlayerSettings.GRAVITY_MAX + speed * Vector3.UnitX;
 
-            obj.PartDefinition = part;
-            obj.Throw(speed, maxSpeed);
+            bodyPart.PartDefinition = part;
+            bodyPart.Throw(speed, maxSpeed);
 
-            return obj;
+            return bodyPart;
         }
 
         public override void Throw(Vector3 impulse, Vector3 maxSpeed)

@@ -60,12 +60,12 @@ namespace Paris.Game.Actor
             }
             Position = new Vector3(Position.X, TerminusContext.LANES[Lane], Position.Z);
 
-            foreach (RunwayObject obj in Scene2d.Active.GetGameObjectsOfType<RunwayObject>())
+            foreach (RunwayObject runwayObject in Scene2d.Active.GetGameObjectsOfType<RunwayObject>())
             {
-                if (obj.Active && global::System.Math.Abs(obj.Position.Y - Position.Y) < 1.0f
-                    && obj.Position.X >= Position.X && obj.Position.X <= Position.X + LENGTH)
+                if (runwayObject.Active && global::System.Math.Abs(runwayObject.Position.Y - Position.Y) < 1.0f
+                    && runwayObject.Position.X >= Position.X && runwayObject.Position.X <= Position.X + LENGTH)
                 {
-                    obj.DoDamage(this, null);
+                    runwayObject.DoDamage(this, null);
                 }
             }
         }
