@@ -151,7 +151,7 @@ namespace Paris.Game.Actor
             else
             {
                 base.Tick(deltaTime);
-                if (GameInfo.Singleton.GameStarted && GameInfo.Singleton.Speed < 50.0f)
+                if (GameInfo.Singleton.GameStarted && GameInfo.Singleton.Speed < Bus.MIN_SPEED)
                 {
                     if (!fsm.IsInState((byte)PlayerStates.Dead))
                     {
@@ -179,7 +179,7 @@ namespace Paris.Game.Actor
             Renderer renderer = Renderer.Singleton;
             if (HasNPCAction)
             {
-                renderer.DrawTextAligned(2, this.Position2D + new Vector2(0, 16) , "|[x] Action", Color.White, Renderer.Alignment.Center);
+                renderer.DrawTextAligned((int)FontData.FontType.Regular, this.Position2D + new Vector2(0, 16) , "|[x] Action", Color.White, Renderer.Alignment.Center);
             }
             
         }
