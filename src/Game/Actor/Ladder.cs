@@ -5,6 +5,7 @@ using Paris.Engine.Context;
 using Paris.Engine.Graphics.Playfield;
 using Paris.Engine.Physic;
 using Paris.Damage;
+using Paris.Game.Data;
 
 
 namespace Paris.Game.Actor
@@ -81,7 +82,7 @@ namespace Paris.Game.Actor
         {
             float diff = Bottom - i_actor.Position.Y;
 
-            return Math.Abs((diff) % 64) / 64;
+            return Math.Abs((diff) % PlayerSettings.LADDER_LOOP_SIZE) / PlayerSettings.LADDER_LOOP_SIZE;
         }
 
         private static readonly TileLayer.SnapMode[] msSnapModes = new TileLayer.SnapMode[] { TileLayer.SnapMode.Left, TileLayer.SnapMode.Right, };
