@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Paris.AnimationData;
 using Paris.Engine;
 using Paris.Engine.Scene;
 using Paris.System.FSM;
@@ -44,10 +45,10 @@ namespace Paris.Game.Actor
         
         private static readonly int[] ANIM_CORRESPONDANCE = 
         { 
-            0,
-            1,
-            4,
-            4
+            (int)ExplosionsAnimList.ExA,
+            (int)ExplosionsAnimList.ExB,
+            (int)ExplosionsAnimList.BloodExplosion,
+            (int)ExplosionsAnimList.BloodExplosion
         };
 
         FSM mFSM = new FSM();

@@ -164,11 +164,11 @@ namespace Paris.Game.Actor
                                     GameFX newFX = GameFX.Spawn(fxType, position);
                                     if (this.BloodExplosion)
                                     {
-                                        newFX.Animator.CurrentAnimation = 4;
+                                        newFX.Animator.CurrentAnimation = (int)ExplosionsAnimList.BloodExplosion;
                                     }
                                     else if (this.lastFxWasSmoke)
                                     {
-                                        newFX.Animator.CurrentAnimation = ParisMath.GetRandom(0, 5) == 0 ? 1 : 0;
+                                        newFX.Animator.CurrentAnimation = ParisMath.GetRandom(0, 5) == 0 ? (int)ExplosionsAnimList.ExB : (int)ExplosionsAnimList.ExA;
                                     }
 
                                     if (overlay != null)
