@@ -211,8 +211,7 @@ namespace Paris.Game.Actor
 
         private GameFX SpawnExplosion(Vector3 pos, Animation anim)
         {
-            GameFX.Types type = GameFX.Types.Explosion;
-            GameFX explo = GameFX.Spawn(type, pos);
+            GameFX explo = GameFX.Spawn(GameFX.Types.Explosion, pos);
             explo.Animator.CurrentAnimation = ANIM_CORRESPONDANCE[(int)anim];
 
             mPlaySound = anim;
