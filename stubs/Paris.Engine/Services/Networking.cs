@@ -9,8 +9,7 @@ namespace Paris.Engine.System.Networking
     {
         None,
         Lobby,
-        Playing,
-        INGAME = Playing
+        Playing
     }
 
     public enum NetworkGameType

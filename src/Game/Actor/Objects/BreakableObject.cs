@@ -111,7 +111,7 @@ namespace Paris.Game.Actor.Objects
         {
             get 
 	        {
-                if (Paris.Engine.System.Networking.NetworkManagerBase.Singleton.CurrentNetState == Engine.System.Networking.NetworkSessionState.INGAME)
+                if (Paris.Engine.System.Networking.NetworkManagerBase.Singleton.CurrentNetState == Engine.System.Networking.NetworkSessionState.Playing)
                 {
                     // we are ingame, update only if we have changed and
                     // we are host and we are not dead
