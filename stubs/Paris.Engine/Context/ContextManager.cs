@@ -1,6 +1,7 @@
 // Stand-in for the missing Paris engine: runs the current context, switches contexts by type name, fades and loads content.
 using System;
 using Microsoft.Xna.Framework;
+using Paris.Engine.Scene;
 
 namespace Paris.Engine.Context
 {

@@ -6,6 +6,7 @@ using System.Text.Json;
 using Microsoft.Xna.Framework;
 using Paris.Engine.Controller;
 using Paris.Engine.Menu.Control;
+using Paris.Engine.Scene;
 
 namespace Paris.Engine.Context
 {

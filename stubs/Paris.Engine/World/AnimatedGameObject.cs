@@ -68,11 +68,6 @@ namespace Paris.Engine.Effects
     /// <summary>A visual effect; it leaves the scene (and goes back to its pool) when stopped.</summary>
     public class FX : GameObject.AnimatedGameObject
     {
-        /// <summary>The pool manager, as effects name it (GameObjectPoolManager.Singleton).</summary>
-        protected class GameObjectPoolManager : Engine.GameObjectPoolManager
-        {
-        }
-
         /// <summary>Stop when the animation is finished.</summary>
         public bool DieOnFinish { get; set; } = true;
 

@@ -6,9 +6,8 @@ using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Microsoft.Xna.Framework;
-using Paris.Engine.Scene;
 
-namespace Paris.Engine
+namespace Paris.Engine.Scene
 {
     /// <summary>
     /// A template is Content/&lt;name&gt;.json: {"Type": type name (full or plain), any other key: a public property of
