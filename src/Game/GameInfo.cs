@@ -50,7 +50,7 @@ namespace Paris.Game
             singleton = this;
             m_fSpeed = 0;
 
-            for (int i = 0; i < 4; i++ )
+            for (int i = 0; i < GAMEINFO_MAX_NB_PLAYERS; i++ )
             {
                 Players[i] = new PlayerGameInfo();
             }
