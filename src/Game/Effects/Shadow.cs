@@ -43,7 +43,7 @@ namespace Paris.Game.Effects
                 int frames = animatedObject.CurrentAnimationFrameCount;
                 float delta = position.Z - groundHeight;
                 float frame_height = peak / ((float)frames);
-                int frame_id = (int)MathHelper.Clamp((int)(delta / frame_height), 0, frames - 1);
+                int frame_id = MathHelper.Clamp((int)(delta / frame_height), 0, frames - 1);
                 animatedObject.CurrentFrameID = frame_id;
 
                 // Add to rendering list
