@@ -373,7 +373,7 @@ namespace Paris
                            "YOUR_LEADERBOARD_SECRET"
                            );
 
-            for (int i = 0; i < (int)LeaderboardData.LeaderboardName.Count; i++)
+            for (int i = 0; i < (int)LeaderboardData.LeaderboardType.Count; i++)
             {
                 l_Manager.Add(new Leaderboard(LeaderboardData.LEADERBOARDINFO[i].name,
                                               LeaderboardData.LEADERBOARDINFO[i].key,

@@ -10,13 +10,6 @@ namespace Paris.Game.Data
             Count
         }
 
-        /// <summary>The board enum under the name Paris.cs uses.</summary>
-        public static class LeaderboardName
-        {
-            public const LeaderboardType Distance = LeaderboardType.Distance;
-            public const LeaderboardType Count = LeaderboardType.Count;
-        }
-
         public class LeaderboardInfo
         {
             public string name;
