@@ -238,7 +238,7 @@ namespace SpeedTheGame.Tests
             Press(Keys.K);
             fixture.Tick(0.01f);
             Assert.Equal(1, GameFixture.Field<FSM>(menu, "fsm").CurrentState); // its page opens
-            Assert.Equal(Renderer.Singleton.MeasureString(2, "").Y, GameFixture.Field<ButtonDisplay>(menu, "buttonDisplay").MeasureDrawArea().Y);
+            Assert.Equal(Renderer.Singleton.MeasureString((int)FontData.FontType.Regular, "").Y, GameFixture.Field<ButtonDisplay>(menu, "buttonDisplay").MeasureDrawArea().Y);
             MenuTextControl title = (MenuTextControl)GameFixture.Field<GameMenu>(menu, "menu").GetGameObjectByName("AchievementText");
             title.Scale = 2;
             fixture.Frames(1);
